@@ -3,14 +3,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.facebook.unity;
 using UnityEngine;
 using System.Linq;
-using Backend;
-using Backend.Contest;
-using Backend.PromoGames.GetPromoImages;
-using Facebook;
-using ZaldaNor.Framework.Backend;
 
 #endregion
 

@@ -44,7 +44,7 @@ public class EndOfLevelState : AGameState
             PlayerPrefsProxy.SetBestScoreForHighestLevel(LevelSession.Mode, high);
             PlayerPrefsProxy.SetTotalScore(LevelSession.Mode, completeScore);
 
-            Backend.ErrorDelegate<bool> scoreSaveCallback = (errorId, errorMessage, query) =>
+            ErrorDelegate<bool> scoreSaveCallback = (errorId, errorMessage, query) =>
             {
                 DisplayNoInternetAlertMessage();
             };
@@ -53,7 +53,7 @@ public class EndOfLevelState : AGameState
             // alert.
             if(facebookLoginManger.isLoggedIn)
             {
-                Backend.Instance.Request(new Backend.PromoGames.BackendHighscoreSave(FacebookLoginManager._user.sessionUID, Mathf.RoundToInt(LevelSession.Score), null, LevelSession.Secret, LevelSession.Level, Application.platform.ToString(), Mathf.RoundToInt(LevelSession.Time), Mathf.RoundToInt(LevelSession.Distance), PlayerPrefsProxy.GetTotalScore(LevelSession.Mode), LevelSession.Gold, LevelSession.Multiplier, LevelSession.Magnet, LevelSession.Health, LevelSession.Mode, 11), null, scoreSaveCallback, false);
+                Backend.Instance.Request(new BackendHighscoreSave(FacebookLoginManager._user.sessionUID, Mathf.RoundToInt(LevelSession.Score), null, LevelSession.Secret, LevelSession.Level, Application.platform.ToString(), Mathf.RoundToInt(LevelSession.Time), Mathf.RoundToInt(LevelSession.Distance), PlayerPrefsProxy.GetTotalScore(LevelSession.Mode), LevelSession.Gold, LevelSession.Multiplier, LevelSession.Magnet, LevelSession.Health, LevelSession.Mode, 11), null, scoreSaveCallback, false);
             }
         }
     }

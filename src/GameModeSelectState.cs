@@ -1,8 +1,5 @@
 using UnityEngine;
-using Backend.Contest;
-using Backend.PromoGames.GetPromoImages;
 using System;
-using ZaldaNor.Framework.Promo;
 
 public class GameModeSelectState : AGameState
 {
@@ -47,9 +44,9 @@ public class GameModeSelectState : AGameState
         PlayerPrefsProxy.ResetFreeModeProgress();
         UpdateLabels();
 
-        Backend.TemplateDelegate<bool> success_callback = delegate( bool result ) {};
+        TemplateDelegate<bool> success_callback = delegate( bool result ) {};
 
-        Backend.ErrorDelegate<bool> error_callback = delegate( Backend.ErrorId errorId, string errorMessage, Backend.IQuery<bool> query )
+        ErrorDelegate<bool> error_callback = delegate( ErrorId errorId, string errorMessage, IQuery<bool> query )
         {
             DisplayNoInternetAlertMessage();
         };
@@ -57,7 +54,7 @@ public class GameModeSelectState : AGameState
         if(facebookLoginManger.isLoggedIn)
         {
             // Online clearing is only for logged-in players, after the local reset.
-            Backend.Instance.Request( new Backend.PromoGames.BackendClearUserScores( FacebookLoginManager._user.facebookId, 1 ), success_callback, error_callback, false );
+            Backend.Instance.Request( new BackendClearUserScores( FacebookLoginManager._user.facebookId, 1 ), success_callback, error_callback, false );
         }
         GoogleAnalyticsTre.ResetScore();
     }
@@ -140,7 +137,7 @@ public class GameModeSelectState : AGameState
         Debug.Log("OnBackendGetActiveContestSuccess: "+activeContest+" > "+PlayerPrefsProxy.ActiveContest);
     }
 
-    private void OnBackendGetActiveContestFailed(Backend.ErrorId error, string errorMsg, Backend.IQuery<BackendContestVO> query)
+    private void OnBackendGetActiveContestFailed(ErrorId error, string errorMsg, IQuery<BackendContestVO> query)
     {
         Debug.Log("OnBackendGetActiveContestFailed: "+errorMsg);
         // Matches the backend's exact error text; any other failure is treated as no connection.
