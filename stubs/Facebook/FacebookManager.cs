@@ -1,0 +1,16 @@
+// Stand-in for the Prime31 Facebook plugin: the object whose events report the plugin's answers.
+using System;
+using UnityEngine;
+
+public class FacebookManager : MonoBehaviour
+{
+	public static event Action loginSucceededEvent;
+	public static event Action<string> loginFailedEvent;
+	public static event Action<object> customRequestReceivedEvent;
+	public static event Action<string> customRequestFailedEvent;
+
+	internal static void LoginSucceeded() { loginSucceededEvent?.Invoke(); }
+	internal static void LoginFailed(string pError) { loginFailedEvent?.Invoke(pError); }
+	internal static void CustomRequestReceived(object pResult) { customRequestReceivedEvent?.Invoke(pResult); }
+	internal static void CustomRequestFailed(string pError) { customRequestFailedEvent?.Invoke(pError); }
+}
