@@ -1,0 +1,7 @@
+/// <summary>
+/// The contest running today.
+/// </summary>
+public class BackendContestVO
+{
+	public string title;
+}
