@@ -1,0 +1,122 @@
+using System;
+using UnityEngine;
+
+/// <summary>Builds "GUIAssemblyScene": the GUI object and every object the states look up, no art.</summary>
+public static class GuiScene
+{
+	public static void Build()
+	{
+		GameObject gui = Make("GUI", null, typeof(BootState), typeof(AudioPlayerPrefsHandler));
+		Add<HelloEncryptionTest>("HelloEncryptionTest", gui.transform);
+		Transform cam = Add<Camera>("Camera", gui.transform).transform;
+		Add<UISprite>("_NetworkActivity", Make("Animate", Make("_NetworkLoading", cam).transform).transform);
+
+		// A small second camera whose viewport follows two corner objects.
+		UIViewport view = Add<UIViewport>("ViewportCamera", cam);
+		view.sourceCamera = cam.camera;
+		(view.topLeft = Make("ViewportTopLeft", view.transform).transform).position = new Vector3(-2, 1, 10);
+		(view.bottomRight = Make("ViewportBottomRight", view.transform).transform).position = new Vector3(2, -1, 10);
+
+		// MainMenuScreen comes before PauseScreen: both hold an AudioButton, and while the pause
+		// screen leaves, the menu's must be found first. EndOfLevelState.GUIPause takes the
+		// first active toggle, the one of PauseScreen (LevelScreen comes later).
+		Transform menu = Root("MainMenuScreen", cam);
+		Transform login = Make("FacebookLoginButton", Make("MainMenu", Make("TopRightAnchor", menu).transform).transform, typeof(BoxCollider)).transform;
+		Add<UITexture>("Texture", login);
+		Toggle("AudioButton", menu);
+		Add<DynamicContentManager>("DynamicContentButton", menu).link = "https://example.com/news";
+		DisableGameObjectOnLoggedOut badge = Add<DisableGameObjectOnLoggedOut>("LoggedInBadge", menu);
+		badge.behavioursToDisable = new Behaviour[] { badge.gameObject.AddComponent<UISprite>() };
+
+		Root("BetterWithFacebook", cam);
+		Labels(Root("GameModeSelect", cam), "PracticeLevelLabel", "PracticeScoreLabel", "CompeteLevelLabel", "CompeteScoreLabel");
+		Root("FacebookRequired", cam);
+		Root("RulesScreen", cam);
+		Root("HowToPlayScreen", cam);
+
+		Transform ingame = Root("IngameScreen", cam);
+		Labels(ingame, "IngameLevelLabel", "IngameScoreLabel");
+		Anim("JumpingTutorialRoot", ingame, "TrickTutorialPopup");
+
+		Transform pause = Root("PauseScreen", cam);
+		Add<UISprite>("PAUSE_BG", pause).alpha = 0.6f;
+		Toggle("AudioButton", pause);
+
+		Transform level = Root("LevelScreen", cam);
+		Labels(level, "TotalScoreLabel", "LevelScoreLabel", "LevelLabel", "LevelUnlockedLabel");
+		Anim("AnimatedBar_Root", level, "FillBar");
+		Anim("Animated_HandTexture", level, "HandTurn");
+
+		Labels(Root("GameOverScreen", cam), "GameOverLevelLabel");
+
+		Transform board = Root("LeaderboardScreen", cam);
+		Add<UISlicedSprite>("_topBarWhite", board);
+		Add<UISlicedSprite>("_bottomBarWhite", board);
+		Transform ribbon = Make("MeRibbon", board).transform;
+		Labels(ribbon, "MyName", "MyScore");
+		Add<UITexture>("MyTexture", ribbon);
+		Add<UISlicedSprite>("_ribbonWhite", ribbon);
+		Add<UISlicedSprite>("_ribbonOverlayWhite", ribbon);
+		Labels(board, "InformationLabel");
+		Make("FacebookBtn", board, typeof(BoxCollider));
+		for (int i = 1; i <= 10; i++)
+		{
+			HighscoreEntry entry = Add<HighscoreEntry>("Entry" + i, board);
+			entry.nameLabel = Add<UILabel>(entry.name + "Name", entry.transform);
+			entry.scoreLabel = Add<UILabel>(entry.name + "Score", entry.transform);
+			entry.picture = Add<UITexture>(entry.name + "Picture", entry.transform);
+		}
+
+		GUIBackgroundSwitcher switcher = Root("BGMainMenu", cam).gameObject.AddComponent<GUIBackgroundSwitcher>();
+		switcher.defaultBackground = Add<UISprite>("BGMainMenuDefault", switcher.transform);
+		switcher.otherBackground = Add<UISprite>("BGMainMenuOther", switcher.transform);
+		foreach (string bg in new[] { "BGGamemodeSelect", "BGHowToPlayA", "BGHowToPlayB", "BGGameOver", "BGLevelComplete", "BGLeaderboard" })
+			Root(bg, cam);
+
+		Labels(Root("AlertMessage", cam), "AlertHead", "AlertBody", "AlertOk");
+		Root("ConfirmQuit", cam);
+		Root("ConfirmEraseTrainingScore", cam);
+	}
+
+	static GameObject Make(string pName, Transform pParent, params Type[] pComponents)
+	{
+		GameObject go = new GameObject(pName);
+		go.transform.parent = pParent;
+		foreach (Type type in pComponents)
+			go.AddComponent(type);
+		return go;
+	}
+
+	static T Add<T>(string pName, Transform pParent) where T : Component
+	{
+		return (T)Make(pName, pParent, typeof(T)).GetComponent(typeof(T));
+	}
+
+	/// <summary>A panel, background or popup root: the Panel marker and its UIPanel.</summary>
+	static Transform Root(string pName, Transform pParent)
+	{
+		return Make(pName, pParent, typeof(Panel), typeof(UIPanel)).transform;
+	}
+
+	static void Labels(Transform pParent, params string[] pNames)
+	{
+		foreach (string name in pNames)
+			Add<UILabel>(name, pParent);
+	}
+
+	static void Toggle(string pName, Transform pParent)
+	{
+		UIToggleButton toggle = Make(pName, pParent, typeof(UIToggleButton), typeof(BoxCollider)).GetComponent<UIToggleButton>();
+		toggle.onSprite = Add<UISprite>("On", toggle.transform);
+		toggle.offSprite = Add<UISprite>("Off", toggle.transform);
+	}
+
+	/// <summary>An object whose Animation holds one clip, also its default clip.</summary>
+	static void Anim(string pName, Transform pParent, string pClip)
+	{
+		Animation anim = Add<Animation>(pName, pParent);
+		anim.clip = new AnimationClip();
+		anim.clip.name = pClip;
+		anim.AddClip(anim.clip, pClip);
+	}
+}
