@@ -123,7 +123,7 @@ public static class Program
 	{
 		GameObject go = Active().FirstOrDefault(g => g.name == pName) ?? Host.Objects.FirstOrDefault(g => g.name == pName);
 		if (go == null) { Console.WriteLine("no object " + pName); return; }
-		Console.WriteLine(pName + ": position " + Format(go.transform.position) + " rotation " + Format(go.transform.eulerAngles) + " active " + go.activeInHierarchy);
+		Console.WriteLine(pName + ": position " + Format(go.transform.position) + " local " + Format(go.transform.localPosition) + " rotation " + Format(go.transform.eulerAngles) + " active " + go.activeInHierarchy);
 		foreach (Component c in go.GetComponents<Component>())
 		{
 			Console.WriteLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""));
