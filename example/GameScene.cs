@@ -181,7 +181,7 @@ public static class GameScene
 		return pObject.transform;
 	}
 
-	static GameObject Make(string pName, Transform pParent, params Type[] pComponents)
+	internal static GameObject Make(string pName, Transform pParent, params Type[] pComponents)
 	{
 		GameObject g = new GameObject(pName, pComponents);
 		if (pParent != null)

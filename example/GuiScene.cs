@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>Builds "GUIAssemblyScene": the GUI object and every object the states look up, no art.</summary>
@@ -6,22 +5,22 @@ public static class GuiScene
 {
 	public static void Build()
 	{
-		GameObject gui = Make("GUI", null, typeof(BootState), typeof(AudioPlayerPrefsHandler));
+		GameObject gui = GameScene.Make("GUI", null, typeof(BootState), typeof(AudioPlayerPrefsHandler));
 		Add<HelloEncryptionTest>("HelloEncryptionTest", gui.transform);
 		Transform cam = Add<Camera>("Camera", gui.transform).transform;
-		Add<UISprite>("_NetworkActivity", Make("Animate", Make("_NetworkLoading", cam).transform).transform);
+		Add<UISprite>("_NetworkActivity", GameScene.Make("Animate", GameScene.Make("_NetworkLoading", cam).transform).transform);
 
 		// A small second camera whose viewport follows two corner objects.
 		UIViewport view = Add<UIViewport>("ViewportCamera", cam);
 		view.sourceCamera = cam.camera;
-		(view.topLeft = Make("ViewportTopLeft", view.transform).transform).position = new Vector3(-2, 1, 10);
-		(view.bottomRight = Make("ViewportBottomRight", view.transform).transform).position = new Vector3(2, -1, 10);
+		(view.topLeft = GameScene.Make("ViewportTopLeft", view.transform).transform).position = new Vector3(-2, 1, 10);
+		(view.bottomRight = GameScene.Make("ViewportBottomRight", view.transform).transform).position = new Vector3(2, -1, 10);
 
 		// MainMenuScreen comes before PauseScreen: both hold an AudioButton, and while the pause
 		// screen leaves, the menu's must be found first. EndOfLevelState.GUIPause takes the
 		// first active toggle, the one of PauseScreen (LevelScreen comes later).
 		Transform menu = Root("MainMenuScreen", cam);
-		Transform login = Make("FacebookLoginButton", Make("MainMenu", Make("TopRightAnchor", menu).transform).transform, typeof(BoxCollider)).transform;
+		Transform login = GameScene.Make("FacebookLoginButton", GameScene.Make("MainMenu", GameScene.Make("TopRightAnchor", menu).transform).transform, typeof(BoxCollider)).transform;
 		Add<UITexture>("Texture", login);
 		Toggle("AudioButton", menu);
 		Add<DynamicContentManager>("DynamicContentButton", menu).link = "https://example.com/news";
@@ -52,13 +51,13 @@ public static class GuiScene
 		Transform board = Root("LeaderboardScreen", cam);
 		Add<UISlicedSprite>("_topBarWhite", board);
 		Add<UISlicedSprite>("_bottomBarWhite", board);
-		Transform ribbon = Make("MeRibbon", board).transform;
+		Transform ribbon = GameScene.Make("MeRibbon", board).transform;
 		Labels(ribbon, "MyName", "MyScore");
 		Add<UITexture>("MyTexture", ribbon);
 		Add<UISlicedSprite>("_ribbonWhite", ribbon);
 		Add<UISlicedSprite>("_ribbonOverlayWhite", ribbon);
 		Labels(board, "InformationLabel");
-		Make("FacebookBtn", board, typeof(BoxCollider));
+		GameScene.Make("FacebookBtn", board, typeof(BoxCollider));
 		for (int i = 1; i <= 10; i++)
 		{
 			HighscoreEntry entry = Add<HighscoreEntry>("Entry" + i, board);
@@ -78,24 +77,15 @@ public static class GuiScene
 		Root("ConfirmEraseTrainingScore", cam);
 	}
 
-	static GameObject Make(string pName, Transform pParent, params Type[] pComponents)
-	{
-		GameObject go = new GameObject(pName);
-		go.transform.parent = pParent;
-		foreach (Type type in pComponents)
-			go.AddComponent(type);
-		return go;
-	}
-
 	static T Add<T>(string pName, Transform pParent) where T : Component
 	{
-		return (T)Make(pName, pParent, typeof(T)).GetComponent(typeof(T));
+		return (T)GameScene.Make(pName, pParent, typeof(T)).GetComponent(typeof(T));
 	}
 
 	/// <summary>A panel, background or popup root: the Panel marker and its UIPanel.</summary>
 	static Transform Root(string pName, Transform pParent)
 	{
-		return Make(pName, pParent, typeof(Panel), typeof(UIPanel)).transform;
+		return GameScene.Make(pName, pParent, typeof(Panel), typeof(UIPanel)).transform;
 	}
 
 	static void Labels(Transform pParent, params string[] pNames)
@@ -106,7 +96,7 @@ public static class GuiScene
 
 	static void Toggle(string pName, Transform pParent)
 	{
-		UIToggleButton toggle = Make(pName, pParent, typeof(UIToggleButton), typeof(BoxCollider)).GetComponent<UIToggleButton>();
+		UIToggleButton toggle = GameScene.Make(pName, pParent, typeof(UIToggleButton), typeof(BoxCollider)).GetComponent<UIToggleButton>();
 		toggle.onSprite = Add<UISprite>("On", toggle.transform);
 		toggle.offSprite = Add<UISprite>("Off", toggle.transform);
 	}

@@ -17,7 +17,7 @@ using Xunit;
 /// </summary>
 public sealed class Harness : IDisposable
 {
-	public static readonly string Root = Up(AppContext.BaseDirectory);
+	public static readonly string Root = UnityEngine.Host.Root;
 	public readonly string Dir = Directory.CreateTempSubdirectory("game-test").FullName;
 	public string Prefs => Path.Combine(Dir, "prefs.txt");
 	public string Contests => Path.Combine(Dir, "contests.txt");
@@ -32,8 +32,6 @@ public sealed class Harness : IDisposable
 		Console.SetOut(TextWriter.Synchronized(_log));
 		if (pServer) Start();
 	}
-
-	static string Up(string d) => File.Exists(Path.Combine(d, "Game.sln")) ? d : Up(Path.GetDirectoryName(d));
 
 	public void Start() { _server = new BackendServer(5391, Contests); _server.Start(); }
 	public void Stop() { _server?.Stop(); _server = null; }
