@@ -171,7 +171,7 @@ public class BackendServer
 			case "HighscoreGetTopFriendList":
 				user = SessionUser( p );
 				IEnumerable<User> friends = user.Friends.Where( f => _users.ContainsKey( f ) && f != user.Id ).Select( f => _users[f] );
-				return Ranked( friends.Append( user ).Where( u => u.Scores.ContainsKey( 1 ) ), 1, int.MaxValue );
+				return Ranked( friends.Append( user ).Where( u => u.Scores.ContainsKey( 1 ) ), 1, 10 );
 			default:
 				throw new Refusal( "Unknown method" );
 		}
