@@ -28,7 +28,9 @@ public sealed class Harness : IDisposable
 
 	public Harness(bool pServer = true)
 	{
-		File.Copy(Path.Combine(Root, "stubs/Server/contests.txt"), Contests);
+		// A contest covering today, whatever the shipped contests file says.
+		File.WriteAllText(Contests, "Vintertävlingen|" + DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)
+			+ "|" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "\n");
 		Console.SetOut(TextWriter.Synchronized(_log));
 		if (pServer) Start();
 	}
