@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Harness;
 
-/// <summary>One test for each job of JOBS.md, through the example's typed commands.</summary>
+/// <summary>One test for each job of ../shared/JOBS.md, through the example's typed commands.</summary>
 public class JobTests
 {
 	// Menu → mode select (skipping the Facebook offer when it shows) → practice → both tutorial pages.

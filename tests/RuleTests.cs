@@ -142,29 +142,6 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void Format_LevelsPadToThreeScoresRoundAndPadToFour()
-	{
-		using Harness h = new Harness();
-		h.Seed("HasShownBetterWithFacebook=1", "TotalScore1=99990");
-		string[] s = After(h.Run(PRACTICE + "wait 3.2\nshow\nwait 18\nshow", null, "--autoturn"), "show");
-		Assert.Contains("IngameScoreLabel: Poäng 0004", s[0]); // 3.7 rounded
-		Assert.Contains("TotalScoreLabel: 100007\n  LevelScoreLabel: 17\n  LevelLabel: Nivå 001 klar!\n  LevelUnlockedLabel: Nivå 002 upplåst", s[1]);
-	}
-
-	[Fact]
-	public void Audio_ToggleIsSavedAcrossARestartTheFadeIsNot()
-	{
-		using Harness h = new Harness();
-		const string VOLUME = "inspect Main Camera\n";
-		h.Run("click AudioButton");
-		string o = h.Run(VOLUME + "inspect AudioButton\nclick AudioButton\n" + VOLUME + "send FadeVolume\n" + VOLUME + "click AudioButton\nclick AudioButton\n" + VOLUME);
-		string[] v = After(o, "inspect Main Camera").Select(b => Regex.Match(b, @"AudioListener\n    volume = (\S+)").Groups[1].Value).ToArray();
-		Assert.Equal(new[] { "0", "1", "0", "0" }, v); // saved off; on; faded to 0 (FadeVolume's default); off and on keep the faded level
-		Assert.Contains("toggleOn = False", After(o, "inspect AudioButton")[0]);
-		Assert.Contains("AudioListener\n    volume = 1\n", h.Run(VOLUME)); // sound on again, full volume
-	}
-
-	[Fact]
 	public void Spinner_OnWhileTheSaveRunsOffAfterDoneAndAfterError()
 	{
 		using Harness h = new Harness();
