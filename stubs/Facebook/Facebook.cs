@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Prime31
 {
-	public enum HTTPVerb { GET, POST, PUT, DELETE }
+	public enum HTTPVerb { GET }
 }
 
 public class Facebook

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class FacebookAndroid
 {
-	// The signed-in account (null: no session) and its friends as "uid,name"; kept in memory only.
+	// The signed-in account (null: no session) and its friends' ids; kept in memory only.
 	internal static Dictionary<string, string> _account;
 	static List<string> _friends = new List<string>();
 
@@ -27,7 +27,7 @@ public static class FacebookAndroid
 			int eq = line.IndexOf('=');
 			if (line.StartsWith("#") || eq < 0) continue;
 			string key = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
-			if (key == "friend") _friends.Add(value); else account[key] = value;
+			if (key == "friend") _friends.Add(value.Split(',')[0].Trim()); else account[key] = value;
 		}
 		if (!account.ContainsKey("id") || account["id"] == "")
 		{
@@ -51,10 +51,7 @@ public static class FacebookAndroid
 		}
 		var rows = new ArrayList();
 		foreach (string friend in _friends)
-		{
-			string[] f = friend.Split(new[] { ',' }, 2);
-			rows.Add(new Hashtable { { "uid", f[0].Trim() }, { "name", f.Length > 1 ? f[1].Trim() : "" } });
-		}
+			rows.Add(new Hashtable { { "uid", friend } });
 		FacebookManager.CustomRequestReceived(rows);
 	}
 

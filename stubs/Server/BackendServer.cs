@@ -17,7 +17,7 @@ using System.Threading;
 public class BackendServer
 {
 	class User { public string Id, First, Last; public HashSet<string> Friends = new HashSet<string>(); public Dictionary<int, Score> Scores = new Dictionary<int, Score>(); }
-	class Score { public int Level, LevelScore, Total; public string Contest; }
+	class Score { public int Total; public string Contest; }
 	class Refusal : Exception { public Refusal(string pMessage) : base(pMessage) { } }
 
 	readonly HttpListener _listener = new HttpListener();
@@ -111,7 +111,7 @@ public class BackendServer
 	object Call(string pMethod, JsonElement p)
 	{
 		User user;
-		string[] contest;
+		string contest;
 		switch( pMethod )
 		{
 			case "UserCreateOrLogin":
@@ -137,17 +137,11 @@ public class BackendServer
 				Score score;
 				if( !user.Scores.TryGetValue( mode, out score ) )
 					user.Scores[mode] = score = new Score();
-				// The best level's score is kept; value3 is the total score the client sends (its
-				// stored total for the mode, this level included): the last one sent counts, since
-				// the client's own resets may lower it.
-				if( level >= score.Level )
-				{
-					score.Level = level;
-					score.LevelScore = p.GetProperty( "score" ).GetInt32();
-				}
+				// value3 is the total score the client sends (its stored total for the mode, this
+				// level included): the last one sent counts, since the client's own resets may lower it.
 				score.Total = p.GetProperty( "totalScore" ).GetInt32();
 				contest = ActiveContest();
-				score.Contest = contest == null ? null : contest[0];
+				score.Contest = contest;
 				_note = user.Id + " mode " + mode + " level " + level + " total " + score.Total;
 				return true;
 			case "ClearUserScores":
@@ -160,14 +154,14 @@ public class BackendServer
 				contest = ActiveContest();
 				if( contest == null )
 					throw new Refusal( "No Contest Active" );
-				_note = contest[0];
-				return new Dictionary<string, object> { { "title", contest[0] }, { "start", contest[1] }, { "end", contest[2] } };
+				_note = contest;
+				return new Dictionary<string, object> { { "title", contest } };
 			case "HighscoreGetContestlist":
 				contest = ActiveContest();
 				if( contest == null )
 					throw new Refusal( "No Contest Active" );
 				// The compete scores saved while this contest runs.
-				return Ranked( _users.Values.Where( u => u.Scores.ContainsKey( 0 ) && u.Scores[0].Contest == contest[0] ), 0, 10 );
+				return Ranked( _users.Values.Where( u => u.Scores.ContainsKey( 0 ) && u.Scores[0].Contest == contest ), 0, 10 );
 			case "HighscoreGetTopFriendList":
 				user = SessionUser( p );
 				IEnumerable<User> friends = user.Friends.Where( f => _users.ContainsKey( f ) && f != user.Id ).Select( f => _users[f] );
@@ -201,10 +195,10 @@ public class BackendServer
 	}
 
 	/// <summary>
-	/// Title, first and last day of the contest covering today, from the contests file (read each
-	/// time, so edits count at once); null when none does.
+	/// Title of the contest covering today, from the contests file (read each time, so edits count
+	/// at once); null when none does.
 	/// </summary>
-	string[] ActiveContest()
+	string ActiveContest()
 	{
 		if( !File.Exists( _contestsFile ) )
 			return null;
@@ -216,7 +210,7 @@ public class BackendServer
 			DateTime start = DateTime.ParseExact( parts[1].Trim(), "yyyy-MM-dd", CultureInfo.InvariantCulture );
 			DateTime end = DateTime.ParseExact( parts[2].Trim(), "yyyy-MM-dd", CultureInfo.InvariantCulture );
 			if( DateTime.Today >= start && DateTime.Today <= end )
-				return new[] { parts[0].Trim(), parts[1].Trim(), parts[2].Trim() };
+				return parts[0].Trim();
 		}
 		return null;
 	}
