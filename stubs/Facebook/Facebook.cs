@@ -5,7 +5,10 @@ using System.Collections.Generic;
 
 namespace Prime31
 {
-	public enum HTTPVerb { GET }
+	public enum HTTPVerb
+	{
+		GET
+	}
 }
 
 public class Facebook

@@ -12,11 +12,17 @@ public static class FacebookAndroid
 	internal static Dictionary<string, string> _account;
 	static List<string> _friends = new List<string>();
 
-	public static void init(string pAppId) {}
+	public static void init(string pAppId)
+	{
+	}
 
-	public static bool isSessionValid() { return _account != null; }
+	public static bool isSessionValid()
+	{
+		return _account != null;
+	}
 
-	// Reads the account file now (FACEBOOK_ACCOUNT, else stubs/Facebook/account.txt).
+	// Reads the account file now (FACEBOOK_ACCOUNT, else stubs/Facebook/account.txt); a line
+	// friend=ID,Name adds a friend.
 	public static void loginWithRequestedPermissions(string[] pPermissions)
 	{
 		string path = Environment.GetEnvironmentVariable("FACEBOOK_ACCOUNT") ?? Host.Root + "/stubs/Facebook/account.txt";
@@ -24,10 +30,15 @@ public static class FacebookAndroid
 		_friends.Clear();
 		foreach (string line in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
 		{
-			int eq = line.IndexOf('=');
-			if (line.StartsWith("#") || eq < 0) continue;
-			string key = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
-			if (key == "friend") _friends.Add(value.Split(',')[0].Trim()); else account[key] = value;
+			int equals = line.IndexOf('=');
+			if (line.StartsWith("#") || equals < 0)
+				continue;
+			string key = line.Substring(0, equals).Trim();
+			string value = line.Substring(equals + 1).Trim();
+			if (key == "friend")
+				_friends.Add(value.Split(',')[0].Trim());
+			else
+				account[key] = value;
 		}
 		if (!account.ContainsKey("id") || account["id"] == "")
 		{
@@ -39,7 +50,10 @@ public static class FacebookAndroid
 		FacebookManager.LoginSucceeded();
 	}
 
-	public static void logout() { _account = null; }
+	public static void logout()
+	{
+		_account = null;
+	}
 
 	// Only "fql.query" is known: it answers the account's friends.
 	public static void restRequest(string pMethod, string pVerb, Dictionary<string, string> pParameters)
@@ -58,6 +72,6 @@ public static class FacebookAndroid
 	// The share: prints the dialog and its properties.
 	public static void showDialog(string pDialog, Dictionary<string, string> pProperties)
 	{
-		Debug.Log("Facebook dialog " + pDialog + ": " + string.Join(", ", pProperties.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Key + "=" + p.Value)));
+		Debug.Log("Facebook dialog " + pDialog + ": " + string.Join(", ", pProperties.OrderBy(property => property.Key, StringComparer.Ordinal).Select(property => property.Key + "=" + property.Value)));
 	}
 }

@@ -9,8 +9,27 @@ public class FacebookManager : MonoBehaviour
 	public static event Action<object> customRequestReceivedEvent;
 	public static event Action<string> customRequestFailedEvent;
 
-	internal static void LoginSucceeded() { loginSucceededEvent?.Invoke(); }
-	internal static void LoginFailed(string pError) { loginFailedEvent?.Invoke(pError); }
-	internal static void CustomRequestReceived(object pResult) { customRequestReceivedEvent?.Invoke(pResult); }
-	internal static void CustomRequestFailed(string pError) { customRequestFailedEvent?.Invoke(pError); }
+	internal static void LoginSucceeded()
+	{
+		if (loginSucceededEvent != null)
+			loginSucceededEvent();
+	}
+
+	internal static void LoginFailed(string pError)
+	{
+		if (loginFailedEvent != null)
+			loginFailedEvent(pError);
+	}
+
+	internal static void CustomRequestReceived(object pResult)
+	{
+		if (customRequestReceivedEvent != null)
+			customRequestReceivedEvent(pResult);
+	}
+
+	internal static void CustomRequestFailed(string pError)
+	{
+		if (customRequestFailedEvent != null)
+			customRequestFailedEvent(pError);
+	}
 }

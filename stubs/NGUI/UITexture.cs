@@ -10,10 +10,11 @@ public class UITexture : MonoBehaviour
 	{
 		get
 		{
-			for (Transform t = transform; t != null; t = t.parent)
+			for (Transform node = transform; node != null; node = node.parent)
 			{
-				UIPanel p = t.GetComponent<UIPanel>();
-				if (p != null) return p;
+				UIPanel found = node.GetComponent<UIPanel>();
+				if (found != null)
+					return found;
 			}
 			return null;
 		}

@@ -7,25 +7,29 @@ public class UITweener : MonoBehaviour
 	public float factor;
 
 	int _direction;
-	float _last;
+	float _lastTime;
 
 	// Forward shows the object and runs to 1; reverse runs to 0, then hides it.
 	public void Play(bool pForward)
 	{
-		if (pForward) gameObject.SetActiveRecursively(true);
+		if (pForward)
+			gameObject.SetActiveRecursively(true);
 		_direction = pForward ? 1 : -1;
-		_last = Time.realtimeSinceStartup;
+		_lastTime = Time.realtimeSinceStartup;
 	}
 
 	void Update()
 	{
-		if (_direction == 0) return;
+		if (_direction == 0)
+			return;
 		float now = Time.realtimeSinceStartup;
-		float step = duration > 0 ? (now - _last) / duration : 1f;
-		_last = now;
+		float step = duration > 0 ? (now - _lastTime) / duration : 1f;
+		_lastTime = now;
 		factor = Mathf.Clamp01(factor + _direction * step);
-		if (factor != (_direction > 0 ? 1f : 0f)) return;
-		if (_direction < 0) gameObject.SetActiveRecursively(false);
+		if (factor != (_direction > 0 ? 1f : 0f))
+			return;
+		if (_direction < 0)
+			gameObject.SetActiveRecursively(false);
 		_direction = 0;
 	}
 }

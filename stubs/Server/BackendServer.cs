@@ -16,9 +16,25 @@ using System.Threading;
 /// </summary>
 public class BackendServer
 {
-	class User { public string Id, First, Last; public HashSet<string> Friends = new HashSet<string>(); public Dictionary<int, Score> Scores = new Dictionary<int, Score>(); }
-	class Score { public int Total; public string Contest; }
-	class Refusal : Exception { public Refusal(string pMessage) : base(pMessage) { } }
+	class User
+	{
+		public string Id, FirstName, LastName;
+		public HashSet<string> Friends = new HashSet<string>();
+		public Dictionary<int, Score> Scores = new Dictionary<int, Score>();
+	}
+
+	class Score
+	{
+		public int Total;
+		public string Contest;
+	}
+
+	class Refusal : Exception
+	{
+		public Refusal(string pMessage) : base( pMessage )
+		{
+		}
+	}
 
 	readonly HttpListener _listener = new HttpListener();
 	readonly string _contestsFile;
@@ -35,16 +51,22 @@ public class BackendServer
 	static string DefaultContestsFile()
 	{
 		foreach( string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory } )
-			for( DirectoryInfo d = new DirectoryInfo( start ); d != null; d = d.Parent )
-				if( File.Exists( Path.Combine( d.FullName, "Game.sln" ) ) )
-					return Path.Combine( d.FullName, "stubs", "Server", "contests.txt" );
+		{
+			for( DirectoryInfo directory = new DirectoryInfo( start ); directory != null; directory = directory.Parent )
+			{
+				if( File.Exists( Path.Combine( directory.FullName, "Game.sln" ) ) )
+					return Path.Combine( directory.FullName, "stubs", "Server", "contests.txt" );
+			}
+		}
 		return "contests.txt";
 	}
 
 	public void Start()
 	{
 		_listener.Start();
-		new Thread( Loop ) { IsBackground = true }.Start();
+		Thread thread = new Thread( Loop );
+		thread.IsBackground = true;
+		thread.Start();
 	}
 
 	public void Stop()
@@ -57,10 +79,22 @@ public class BackendServer
 		while( true )
 		{
 			HttpListenerContext context;
-			try { context = _listener.GetContext(); }
-			catch( Exception ) { return; } // stopped
-			try { Handle( context ); }
-			catch( Exception e ) { Console.WriteLine( "request failed: " + e.Message ); }
+			try
+			{
+				context = _listener.GetContext();
+			}
+			catch( Exception )
+			{
+				return; // stopped
+			}
+			try
+			{
+				Handle( context );
+			}
+			catch( Exception exception )
+			{
+				Console.WriteLine( "request failed: " + exception.Message );
+			}
 		}
 	}
 
@@ -73,7 +107,9 @@ public class BackendServer
 		else if( path == "/backend" )
 		{
 			using( StreamReader reader = new StreamReader( pContext.Request.InputStream, Encoding.UTF8 ) )
+			{
 				answer = Answer( reader.ReadToEnd() );
+			}
 		}
 		else
 			pContext.Response.StatusCode = 404;
@@ -89,66 +125,73 @@ public class BackendServer
 		Dictionary<string, object> answer = new Dictionary<string, object>();
 		try
 		{
-			using( JsonDocument doc = JsonDocument.Parse( pBody ) )
+			using( JsonDocument document = JsonDocument.Parse( pBody ) )
 			{
-				method = doc.RootElement.GetProperty( "method" ).GetString();
-				JsonElement p;
-				doc.RootElement.TryGetProperty( "params", out p );
-				answer["data"] = Call( method, p );
+				method = document.RootElement.GetProperty( "method" ).GetString();
+				JsonElement parameters;
+				document.RootElement.TryGetProperty( "params", out parameters );
+				answer["data"] = Call( method, parameters );
 				answer["status"] = "ok";
 				Console.WriteLine( method + " -> ok: " + _note );
 			}
 		}
-		catch( Exception e )
+		catch( Exception exception )
 		{
 			answer["status"] = "error";
-			answer["message"] = e is Refusal ? method + "::" + e.Message : "Bad request: " + e.Message;
+			answer["message"] = exception is Refusal ? method + "::" + exception.Message : "Bad request: " + exception.Message;
 			Console.WriteLine( method + " -> error: " + answer["message"] );
 		}
 		return JsonSerializer.Serialize( answer );
 	}
 
-	object Call(string pMethod, JsonElement p)
+	object Call(string pMethod, JsonElement pParams)
 	{
 		User user;
 		string contest;
 		switch( pMethod )
 		{
 			case "UserCreateOrLogin":
-				string id = Str( p, "facebookId" );
+				string id = Text( pParams, "facebookId" );
 				if( string.IsNullOrEmpty( id ) )
 					throw new Refusal( "No Facebook id" );
 				if( !_users.TryGetValue( id, out user ) )
-					_users[id] = user = new User { Id = id };
-				user.First = Str( p, "firstname" );
-				user.Last = Str( p, "lastname" );
+				{
+					user = new User();
+					user.Id = id;
+					_users[id] = user;
+				}
+				user.FirstName = Text( pParams, "firstname" );
+				user.LastName = Text( pParams, "lastname" );
 				string session = Guid.NewGuid().ToString( "N" );
 				_sessions[session] = user;
-				_note = user.First + " " + user.Last + " (" + id + "), session " + session;
-				return new Dictionary<string, object> { { "sessionUID", session }, { "facebookId", id }, { "firstname", user.First }, { "lastname", user.Last } };
+				_note = user.FirstName + " " + user.LastName + " (" + id + "), session " + session;
+				return new Dictionary<string, object> { { "sessionUID", session }, { "facebookId", id }, { "firstname", user.FirstName }, { "lastname", user.LastName } };
 			case "UserUpdateFriendList":
-				user = SessionUser( p );
-				user.Friends = new HashSet<string>( p.GetProperty( "friends" ).EnumerateArray().Select( f => f.ToString() ) );
+				user = SessionUser( pParams );
+				user.Friends = new HashSet<string>( pParams.GetProperty( "friends" ).EnumerateArray().Select( friend => friend.ToString() ) );
 				_note = user.Friends.Count + " friends of " + user.Id;
 				return true;
 			case "HighscoreSave":
-				user = SessionUser( p );
-				int mode = p.GetProperty( "mode" ).GetInt32(), level = p.GetProperty( "level" ).GetInt32();
+				user = SessionUser( pParams );
+				int mode = pParams.GetProperty( "mode" ).GetInt32();
+				int level = pParams.GetProperty( "level" ).GetInt32();
 				Score score;
 				if( !user.Scores.TryGetValue( mode, out score ) )
-					user.Scores[mode] = score = new Score();
+				{
+					score = new Score();
+					user.Scores[mode] = score;
+				}
 				// value3 is the total score the client sends (its stored total for the mode, this
 				// level included): the last one sent counts, since the client's own resets may lower it.
-				score.Total = p.GetProperty( "totalScore" ).GetInt32();
-				contest = ActiveContest();
-				score.Contest = contest;
+				score.Total = pParams.GetProperty( "totalScore" ).GetInt32();
+				score.Contest = ActiveContest();
 				_note = user.Id + " mode " + mode + " level " + level + " total " + score.Total;
 				return true;
 			case "ClearUserScores":
-				if( !_users.TryGetValue( Str( p, "facebookId" ) ?? "", out user ) )
+				if( !_users.TryGetValue( Text( pParams, "facebookId" ) ?? "", out user ) )
 					throw new Refusal( "Unknown user" );
-				user.Scores.Remove( p.GetProperty( "mode" ).GetInt32() );
-				_note = user.Id + " mode " + p.GetProperty( "mode" ).GetInt32() + " cleared";
+				user.Scores.Remove( pParams.GetProperty( "mode" ).GetInt32() );
+				_note = user.Id + " mode " + pParams.GetProperty( "mode" ).GetInt32() + " cleared";
 				return true;
 			case "GetActiveContest":
 				contest = ActiveContest();
@@ -161,11 +204,11 @@ public class BackendServer
 				if( contest == null )
 					throw new Refusal( "No Contest Active" );
 				// The compete scores saved while this contest runs.
-				return Ranked( _users.Values.Where( u => u.Scores.ContainsKey( 0 ) && u.Scores[0].Contest == contest ), 0, 10 );
+				return Ranked( _users.Values.Where( player => player.Scores.ContainsKey( 0 ) && player.Scores[0].Contest == contest ), 0, 10 );
 			case "HighscoreGetTopFriendList":
-				user = SessionUser( p );
-				IEnumerable<User> friends = user.Friends.Where( f => _users.ContainsKey( f ) && f != user.Id ).Select( f => _users[f] );
-				return Ranked( friends.Append( user ).Where( u => u.Scores.ContainsKey( 1 ) ), 1, 10 );
+				user = SessionUser( pParams );
+				IEnumerable<User> friends = user.Friends.Where( friend => _users.ContainsKey( friend ) && friend != user.Id ).Select( friend => _users[friend] );
+				return Ranked( friends.Append( user ).Where( player => player.Scores.ContainsKey( 1 ) ), 1, 10 );
 			default:
 				throw new Refusal( "Unknown method" );
 		}
@@ -173,25 +216,25 @@ public class BackendServer
 
 	List<Dictionary<string, object>> Ranked(IEnumerable<User> pUsers, int pMode, int pCount)
 	{
-		List<Dictionary<string, object>> rows = pUsers.OrderByDescending( u => u.Scores[pMode].Total ).Take( pCount )
-			.Select( ( u, i ) => new Dictionary<string, object> { { "position", i + 1 }, { "firstname", u.First }, { "lastname", u.Last }, { "value3", u.Scores[pMode].Total }, { "facebookID", u.Id } } )
+		List<Dictionary<string, object>> rows = pUsers.OrderByDescending( user => user.Scores[pMode].Total ).Take( pCount )
+			.Select( ( user, index ) => new Dictionary<string, object> { { "position", index + 1 }, { "firstname", user.FirstName }, { "lastname", user.LastName }, { "value3", user.Scores[pMode].Total }, { "facebookID", user.Id } } )
 			.ToList();
-		_note = rows.Count + " rows" + string.Concat( rows.Select( r => ", " + r["firstname"] + " " + r["value3"] ) );
+		_note = rows.Count + " rows" + string.Concat( rows.Select( row => ", " + row["firstname"] + " " + row["value3"] ) );
 		return rows;
 	}
 
-	User SessionUser(JsonElement p)
+	User SessionUser(JsonElement pParams)
 	{
 		User user;
-		if( !_sessions.TryGetValue( Str( p, "sessionUID" ) ?? "", out user ) )
+		if( !_sessions.TryGetValue( Text( pParams, "sessionUID" ) ?? "", out user ) )
 			throw new Refusal( "Unknown session" );
 		return user;
 	}
 
-	static string Str(JsonElement p, string pName)
+	static string Text(JsonElement pParams, string pName)
 	{
 		JsonElement value;
-		return p.ValueKind == JsonValueKind.Object && p.TryGetProperty( pName, out value ) && value.ValueKind == JsonValueKind.String ? value.GetString() : null;
+		return pParams.ValueKind == JsonValueKind.Object && pParams.TryGetProperty( pName, out value ) && value.ValueKind == JsonValueKind.String ? value.GetString() : null;
 	}
 
 	/// <summary>
