@@ -19,13 +19,13 @@ public static class GameScene
 		_prefabs.gameObject.SetActive(false);
 
 		AudioControl audio = Make("AudioControl", null, typeof(AudioControl), typeof(DoNotDestroyOnLoad)).GetComponent<AudioControl>();
-		foreach (string n in new[] { "DomAndra_Entre", "Jaktstart", "LaneChange", "CoinPickup", "PhonePickup", "TakeDamage", "Turn", "Crash", "Explode", "TrickMode", "TrickDone", "BikeLoop", "WomanBike" })
-			Set(audio, n, Source(n, audio.transform));
+		foreach (string name in new[] { "DomAndra_Entre", "Jaktstart", "LaneChange", "CoinPickup", "PhonePickup", "TakeDamage", "Turn", "Crash", "Explode", "TrickMode", "TrickDone", "BikeLoop", "WomanBike" })
+			Set(audio, name, Source(name, audio.transform));
 		audio.HopLitet = new[] { Source("HopLitet1", audio.transform), Source("HopLitet2", audio.transform) };
 		audio.HopMedel = new[] { Source("HopMedel1", audio.transform), Source("HopMedel2", audio.transform) };
 		// The rider's voice: CharacterSelectionManager sets its pitch per character.
-		foreach (AudioSource s in audio.HopLitet.Concat(audio.HopMedel).Append(audio.TakeDamage))
-			s.gameObject.tag = "CharacterAudio";
+		foreach (AudioSource source in audio.HopLitet.Concat(audio.HopMedel).Append(audio.TakeDamage))
+			source.gameObject.tag = "CharacterAudio";
 		audio.BikeLoop.loop = true;
 		Set(audio.BikeLoop.gameObject.AddComponent<PitchAnimator>(), "source", audio.BikeLoop, "amp", 0.2f, "freq", 2f);
 		Source("WaterLilyJump", audio.transform).gameObject.tag = "WaterLilyJumpAudio";
@@ -35,50 +35,50 @@ public static class GameScene
 		GameObject player = Make("Player", null, typeof(PlayerMovement), typeof(HurtReceiver), typeof(PlayerParticleHandler), typeof(PlayerJumping));
 		Transform side = Make("SideMove", player.transform).transform;
 		Transform jump = Make("JumpTarget", side, typeof(BoxCollider)).transform; // a unit box
-		Animation anim = Make("Bike", jump, typeof(Animation)).GetComponent<Animation>();
-		Renderer riderMesh = Draw(Make("RiderMesh", anim.transform), typeof(SkinnedMeshRenderer));
-		PlayerMovement move = player.GetComponent<PlayerMovement>();
-		Set(move, "sideMoveTransform", side, "jumpTarget", jump, "animation", anim, "engineSlowdownPitch", 0.5f);
-		foreach (string n in new[] { "idleClip:Idle", "jumpClip:Jump", "leftTurnClip:TurnLeft", "rightTurnClip:TurnRight", "leanLeftClip:LeanLeft", "leanRightClip:LeanRight", "laneSwitchLeft:LaneSwitchLeft", "laneSwitchRight:LaneSwitchRight", "flyAwayAnim:FlyAway", "leftTrickAnim:TrickLeft", "rightTrickAnim:TrickRight", "upTrickAnim:TrickUp" })
-			Set(move, n.Split(':')[0], Clip(anim, n.Split(':')[1]));
-		Set(move, "leanLeftTransform", Off(Make("LeanLeft", jump)).transform, "leanRightTransform", Off(Make("LeanRight", jump)).transform);
-		Set(move, "gravel", Make("Gravel", jump, typeof(ParticleSystem)), "trickEffectDisplayTarget", Make("TrickEffectTarget", jump).transform);
-		foreach (string n in new[] { "damageEffect:DamageEffect", "coinEffect:CoinEffect", "trickEffect:TrickEffect" })
-			Set(move, n.Split(':')[0], Make(n.Split(':')[1], jump, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
-		foreach (string n in new[] { "turnLeftEffect:TurnLeftEffect", "turnRightEffect:TurnRightEffect" })
+		Animation bike = Make("Bike", jump, typeof(Animation)).GetComponent<Animation>();
+		Renderer riderMesh = Draw(Make("RiderMesh", bike.transform), typeof(SkinnedMeshRenderer));
+		PlayerMovement movement = player.GetComponent<PlayerMovement>();
+		Set(movement, "sideMoveTransform", side, "jumpTarget", jump, "animation", bike, "engineSlowdownPitch", 0.5f);
+		foreach (string pair in new[] { "idleClip:Idle", "jumpClip:Jump", "leftTurnClip:TurnLeft", "rightTurnClip:TurnRight", "leanLeftClip:LeanLeft", "leanRightClip:LeanRight", "laneSwitchLeft:LaneSwitchLeft", "laneSwitchRight:LaneSwitchRight", "flyAwayAnim:FlyAway", "leftTrickAnim:TrickLeft", "rightTrickAnim:TrickRight", "upTrickAnim:TrickUp" })
+			Set(movement, pair.Split(':')[0], Clip(bike, pair.Split(':')[1]));
+		Set(movement, "leanLeftTransform", Off(Make("LeanLeft", jump)).transform, "leanRightTransform", Off(Make("LeanRight", jump)).transform);
+		Set(movement, "gravel", Make("Gravel", jump, typeof(ParticleSystem)), "trickEffectDisplayTarget", Make("TrickEffectTarget", jump).transform);
+		foreach (string pair in new[] { "damageEffect:DamageEffect", "coinEffect:CoinEffect", "trickEffect:TrickEffect" })
+			Set(movement, pair.Split(':')[0], Make(pair.Split(':')[1], jump, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+		foreach (string pair in new[] { "turnLeftEffect:TurnLeftEffect", "turnRightEffect:TurnRightEffect" })
 		{
-			GameObject effect = Make(n.Split(':')[1], jump, typeof(DelayRendererOnEnable));
+			GameObject effect = Make(pair.Split(':')[1], jump, typeof(DelayRendererOnEnable));
 			effect.GetComponent<DelayRendererOnEnable>().renderers = new[] { Draw(effect, typeof(MeshRenderer)) };
-			Set(move, n.Split(':')[0], Off(effect));
+			Set(movement, pair.Split(':')[0], Off(effect));
 		}
 		GameObject ready = Make("TrickReadyEffect", jump, typeof(ScaleAnim));
 		Draw(ready, typeof(MeshRenderer)).enabled = false;
-		Set(move, "trickReadyEffect", ready.GetComponent<ScaleAnim>(), "explodeEffect", Make("ExplodeEffect", _prefabs, typeof(ParticleSystem)));
-		Set(move, "leftTrickEffect", Make("TrickEffectMagnet", _prefabs), "upTrickEffect", Make("TrickEffectLife", _prefabs), "rightTrickEffect", Make("TrickEffectMultiplier", _prefabs));
-		Set(move, "magnetTexture", new Texture2D(1, 1) { name = "Magnet" }, "multiplierTexture", new Texture2D(1, 1) { name = "Multiplier" });
+		Set(movement, "trickReadyEffect", ready.GetComponent<ScaleAnim>(), "explodeEffect", Make("ExplodeEffect", _prefabs, typeof(ParticleSystem)));
+		Set(movement, "leftTrickEffect", Make("TrickEffectMagnet", _prefabs), "upTrickEffect", Make("TrickEffectLife", _prefabs), "rightTrickEffect", Make("TrickEffectMultiplier", _prefabs));
+		Set(movement, "magnetTexture", new Texture2D(1, 1) { name = "Magnet" }, "multiplierTexture", new Texture2D(1, 1) { name = "Multiplier" });
 		GameObject woman = Make("TheWoman", player.transform, typeof(Animation));
 		Clip(woman.animation, "DriveBy");
-		Set(move, "theWoman", woman.transform);
+		Set(movement, "theWoman", woman.transform);
 
 		GameObject others = Make("Others", null, typeof(OthersControl));
 		At(others, new Vector3(0, 0, -8));
 		for (int i = 1; i <= 3; i++)
 		{
-			Animation a = At(Make("Pursuer" + i, others.transform, typeof(Animation)), new Vector3((i - 2) * 2.75f, 0, -i)).animation;
-			Set(others.GetComponent<OthersControl>(), "anim" + i, a, "anim" + i + "Clip", Clip(a, "Chase"));
+			Animation pursuer = At(Make("Pursuer" + i, others.transform, typeof(Animation)), new Vector3((i - 2) * 2.75f, 0, -i)).animation;
+			Set(others.GetComponent<OthersControl>(), "anim" + i, pursuer, "anim" + i + "Clip", Clip(pursuer, "Chase"));
 		}
 
 		GameObject rig = Make("PlayerCamera", null, typeof(PlayerCamera));
 		Transform shake = Make("ShakeTarget", rig.transform).transform;
-		GameObject cam = Make("Main Camera", shake, typeof(Camera), typeof(AudioListener), typeof(RuntimeTwirlyfier));
-		cam.tag = "MainCamera";
-		cam.GetComponent<RuntimeTwirlyfier>().material = new Material("Twirly");
+		GameObject camera = Make("Main Camera", shake, typeof(Camera), typeof(AudioListener), typeof(RuntimeTwirlyfier));
+		camera.tag = "MainCamera";
+		camera.GetComponent<RuntimeTwirlyfier>().material = new Material("Twirly");
 		Set(rig.GetComponent<PlayerCamera>(), "shakeTarget", shake);
 
 		Make("GameInterface", null, typeof(GameInterface)).GetComponent<GameInterface>().others = others.GetComponent<OthersControl>();
 
 		LevelBuilder builder = Make("LevelBuilder", null, typeof(LevelBuilder)).GetComponent<LevelBuilder>();
-		Set(move, "levelBuilder", builder);
+		Set(movement, "levelBuilder", builder);
 		builder.straight = MakeChunk("ChunkStraight", 40);
 		builder.ramp = MakeChunk("ChunkRamp", 40, "Ramp:DoJump1:20");
 		builder.obstacle = MakeChunk("ChunkObstacle", 40, "Obstacle:DoHurt:12:0", "Obstacle:DoHurt:28:2.75");
@@ -91,18 +91,18 @@ public static class GameScene
 
 		// Tweeners named like the power-up textures, hidden until shown.
 		GameObject power = Make("PowerUpIndicator", null, typeof(PowerUpIndicator));
-		foreach (string n in new[] { "Magnet", "Multiplier" })
-			Off(Make(n, power.transform, typeof(UITweener), typeof(UITexture)));
+		foreach (string name in new[] { "Magnet", "Multiplier" })
+			Off(Make(name, power.transform, typeof(UITweener), typeof(UITexture)));
 
-		CharacterSelectionManager select = Make("CharacterSelection", null, typeof(CharacterSelectionManager)).GetComponent<CharacterSelectionManager>();
-		select.characterRenderer = (SkinnedMeshRenderer)riderMesh;
-		select.personOnBridgeMeshFilter = Draw(Make("PersonOnBridge", null, typeof(MeshFilter)), typeof(MeshRenderer)).GetComponent<MeshFilter>();
-		select.particleHandler = player.GetComponent<PlayerParticleHandler>();
-		select.playerJumping = player.GetComponent<PlayerJumping>();
-		select.levelBuilder = builder;
-		select.phoneSprite = Make("PhoneSprite", null, typeof(UITexture)).GetComponent<UITexture>();
-		select.summarySprite = Make("SummarySprite", null, typeof(UITexture)).GetComponent<UITexture>();
-		select.characters = new[] { Character("Man", 1f, audio.transform), Character("Woman", 1.3f, audio.transform) };
+		CharacterSelectionManager selection = Make("CharacterSelection", null, typeof(CharacterSelectionManager)).GetComponent<CharacterSelectionManager>();
+		selection.characterRenderer = (SkinnedMeshRenderer)riderMesh;
+		selection.personOnBridgeMeshFilter = Draw(Make("PersonOnBridge", null, typeof(MeshFilter)), typeof(MeshRenderer)).GetComponent<MeshFilter>();
+		selection.particleHandler = player.GetComponent<PlayerParticleHandler>();
+		selection.playerJumping = player.GetComponent<PlayerJumping>();
+		selection.levelBuilder = builder;
+		selection.phoneSprite = Make("PhoneSprite", null, typeof(UITexture)).GetComponent<UITexture>();
+		selection.summarySprite = Make("SummarySprite", null, typeof(UITexture)).GetComponent<UITexture>();
+		selection.characters = new[] { Character("Man", 1f, audio.transform), Character("Woman", 1.3f, audio.transform) };
 
 		// The world's scene scripts.
 		Draw(Make("Water", null, typeof(AnimateUVOffset), typeof(DisableGameObjectOnWebPlayer)), typeof(MeshRenderer));
@@ -111,14 +111,17 @@ public static class GameScene
 
 	static Character Character(string pName, float pPitch, Transform pAudio)
 	{
-		Character c = new Character();
-		(c.characterMesh, c.bridgeCharacterMesh) = (new Mesh { name = pName }, new Mesh { name = pName + "OnBridge" });
-		c.deathEffect = Make(pName + "DeathEffect", _prefabs, typeof(ParticleSystem));
-		(c.phoneSprite, c.summarySprite) = ("Characters/" + pName + "Phone", "Characters/" + pName + "Summary");
-		(c.phoneAudio, c.superJumpAudio) = (Source(pName + "PhoneCall", pAudio), Source(pName + "SuperJump", pAudio));
-		c.waterLilyJumpAudio = new AudioClip { name = pName + "WaterLilyJump" };
-		c.pitchFactor = pPitch;
-		return c;
+		Character character = new Character();
+		character.characterMesh = new Mesh { name = pName };
+		character.bridgeCharacterMesh = new Mesh { name = pName + "OnBridge" };
+		character.deathEffect = Make(pName + "DeathEffect", _prefabs, typeof(ParticleSystem));
+		character.phoneSprite = "Characters/" + pName + "Phone";
+		character.summarySprite = "Characters/" + pName + "Summary";
+		character.phoneAudio = Source(pName + "PhoneCall", pAudio);
+		character.superJumpAudio = Source(pName + "SuperJump", pAudio);
+		character.waterLilyJumpAudio = new AudioClip { name = pName + "WaterLilyJump" };
+		character.pitchFactor = pPitch;
+		return character;
 	}
 
 	/// <summary>
@@ -127,25 +130,25 @@ public static class GameScene
 	/// </summary>
 	static Chunk MakeChunk(string pName, float pLength, params string[] pTriggers)
 	{
-		GameObject g = Off(Make(pName, _prefabs, typeof(Chunk)));
+		GameObject chunk = Off(Make(pName, _prefabs, typeof(Chunk)));
 		List<PathNode> nodes = new List<PathNode>();
 		for (float z = 0; z <= pLength; z += 20)
-			nodes.Add(Node(g.transform, new Vector3(0, 0, z), 0));
+			nodes.Add(Node(chunk.transform, new Vector3(0, 0, z), 0));
 		Set(nodes[0], "PlaceChunkNode", true);
-		g.GetComponent<Chunk>().SplineNodes = nodes.ToArray();
-		foreach (string t in pTriggers)
+		chunk.GetComponent<Chunk>().SplineNodes = nodes.ToArray();
+		foreach (string trigger in pTriggers)
 		{
-			string[] p = t.Split(':');
-			bool lane = p.Length > 3;
-			GameObject box = Make(p[0], g.transform, typeof(BoxCollider), typeof(ChunkTrigger));
-			At(box, new Vector3(lane ? Num(p[3]) : 0, lane ? 0.5f : 0, Num(p[2])));
-			box.GetComponent<ChunkTrigger>().message = p[1];
-			BoxCollider col = box.GetComponent<BoxCollider>();
-			col.isTrigger = true;
+			string[] parts = trigger.Split(':');
+			bool lane = parts.Length > 3;
+			GameObject box = Make(parts[0], chunk.transform, typeof(BoxCollider), typeof(ChunkTrigger));
+			At(box, new Vector3(lane ? Num(parts[3]) : 0, lane ? 0.5f : 0, Num(parts[2])));
+			box.GetComponent<ChunkTrigger>().message = parts[1];
+			BoxCollider collider = box.GetComponent<BoxCollider>();
+			collider.isTrigger = true;
 			// Square footprints: the stand-in's boxes ignore rotation, and chunks turn.
-			col.size = lane ? new Vector3(2, 1, 2) : new Vector3(8, 40, 8);
+			collider.size = lane ? new Vector3(2, 1, 2) : new Vector3(8, 40, 8);
 		}
-		return g.GetComponent<Chunk>();
+		return chunk.GetComponent<Chunk>();
 	}
 
 	/// <summary>
@@ -154,24 +157,24 @@ public static class GameScene
 	/// </summary>
 	static Chunk MakeTurn(string pName, int pSide)
 	{
-		GameObject g = Off(Make(pName, _prefabs, typeof(Chunk)));
-		PathNode entry = Node(g.transform, Vector3.zero, 0);
-		PathNode turn = Node(g.transform, new Vector3(0, 0, 20), 0);
-		PathNode end = Node(g.transform, new Vector3(pSide * 10, 0, 30), pSide * 90);
-		Transform control = At(Make("TurnControl", g.transform), new Vector3(0, 0, 30));
-		Transform wall = At(Make("TurnFail", g.transform), new Vector3(0, 0, 40));
+		GameObject chunk = Off(Make(pName, _prefabs, typeof(Chunk)));
+		PathNode entry = Node(chunk.transform, Vector3.zero, 0);
+		PathNode turn = Node(chunk.transform, new Vector3(0, 0, 20), 0);
+		PathNode end = Node(chunk.transform, new Vector3(pSide * 10, 0, 30), pSide * 90);
+		Transform control = At(Make("TurnControl", chunk.transform), new Vector3(0, 0, 30));
+		Transform wall = At(Make("TurnFail", chunk.transform), new Vector3(0, 0, 40));
 		Set(entry, "PlaceChunkNode", true);
 		Set(turn, "isTurn", true, "turnControl", control, "turnNext", end.transform, "turnFail", wall, "Pitch", pSide * 90f);
-		g.GetComponent<Chunk>().SplineNodes = new[] { entry, turn, end };
-		return g.GetComponent<Chunk>();
+		chunk.GetComponent<Chunk>().SplineNodes = new[] { entry, turn, end };
+		return chunk.GetComponent<Chunk>();
 	}
 
 	static PathNode Node(Transform pChunk, Vector3 pPosition, float pYaw)
 	{
-		GameObject g = Make("Node", pChunk, typeof(PathNode));
-		At(g, pPosition).localRotation = Quaternion.Euler(0, pYaw, 0);
-		PathNode node = g.GetComponent<PathNode>();
-		node.transform = g.transform;
+		GameObject nodeObject = Make("Node", pChunk, typeof(PathNode));
+		At(nodeObject, pPosition).localRotation = Quaternion.Euler(0, pYaw, 0);
+		PathNode node = nodeObject.GetComponent<PathNode>();
+		node.transform = nodeObject.transform;
 		return node;
 	}
 
@@ -183,12 +186,12 @@ public static class GameScene
 
 	internal static GameObject Make(string pName, Transform pParent, params Type[] pComponents)
 	{
-		GameObject g = new GameObject(pName, pComponents);
+		GameObject gameObject = new GameObject(pName, pComponents);
 		if (pParent != null)
-			g.transform.parent = pParent;
-		g.transform.localPosition = Vector3.zero;
-		g.transform.localRotation = Quaternion.identity;
-		return g;
+			gameObject.transform.parent = pParent;
+		gameObject.transform.localPosition = Vector3.zero;
+		gameObject.transform.localRotation = Quaternion.identity;
+		return gameObject;
 	}
 
 	static GameObject Off(GameObject pObject)
@@ -199,17 +202,17 @@ public static class GameScene
 
 	static AudioSource Source(string pName, Transform pParent)
 	{
-		AudioSource s = Make(pName, pParent, typeof(AudioSource)).GetComponent<AudioSource>();
-		s.clip = new AudioClip { name = pName };
-		return s;
+		AudioSource source = Make(pName, pParent, typeof(AudioSource)).GetComponent<AudioSource>();
+		source.clip = new AudioClip { name = pName };
+		return source;
 	}
 
 	// Every renderer has a material: RuntimeTwirlyfier reads each one's texture.
 	static Renderer Draw(GameObject pObject, Type pType)
 	{
-		Renderer r = (Renderer)pObject.AddComponent(pType);
-		r.sharedMaterial = new Material(pObject.name);
-		return r;
+		Renderer renderer = (Renderer)pObject.AddComponent(pType);
+		renderer.sharedMaterial = new Material(pObject.name);
+		return renderer;
 	}
 
 	static AnimationClip Clip(Animation pAnimation, string pName)
@@ -225,5 +228,8 @@ public static class GameScene
 			Host.SetField(pTarget, (string)pPairs[i], pPairs[i + 1]);
 	}
 
-	static float Num(string pText) => float.Parse(pText, System.Globalization.CultureInfo.InvariantCulture);
+	static float Num(string pText)
+	{
+		return float.Parse(pText, System.Globalization.CultureInfo.InvariantCulture);
+	}
 }

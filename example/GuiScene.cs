@@ -7,19 +7,21 @@ public static class GuiScene
 	{
 		GameObject gui = GameScene.Make("GUI", null, typeof(BootState), typeof(AudioPlayerPrefsHandler));
 		Add<HelloEncryptionTest>("HelloEncryptionTest", gui.transform);
-		Transform cam = Add<Camera>("Camera", gui.transform).transform;
-		Add<UISprite>("_NetworkActivity", GameScene.Make("Animate", GameScene.Make("_NetworkLoading", cam).transform).transform);
+		Transform camera = Add<Camera>("Camera", gui.transform).transform;
+		Add<UISprite>("_NetworkActivity", GameScene.Make("Animate", GameScene.Make("_NetworkLoading", camera).transform).transform);
 
 		// A small second camera whose viewport follows two corner objects.
-		UIViewport view = Add<UIViewport>("ViewportCamera", cam);
-		view.sourceCamera = cam.camera;
-		(view.topLeft = GameScene.Make("ViewportTopLeft", view.transform).transform).position = new Vector3(-2, 1, 10);
-		(view.bottomRight = GameScene.Make("ViewportBottomRight", view.transform).transform).position = new Vector3(2, -1, 10);
+		UIViewport viewport = Add<UIViewport>("ViewportCamera", camera);
+		viewport.sourceCamera = camera.camera;
+		viewport.topLeft = GameScene.Make("ViewportTopLeft", viewport.transform).transform;
+		viewport.topLeft.position = new Vector3(-2, 1, 10);
+		viewport.bottomRight = GameScene.Make("ViewportBottomRight", viewport.transform).transform;
+		viewport.bottomRight.position = new Vector3(2, -1, 10);
 
 		// MainMenuScreen comes before PauseScreen: both hold an AudioButton, and while the pause
 		// screen leaves, the menu's must be found first. EndOfLevelState.GUIPause takes the
 		// first active toggle, the one of PauseScreen (LevelScreen comes later).
-		Transform menu = Root("MainMenuScreen", cam);
+		Transform menu = Root("MainMenuScreen", camera);
 		Transform login = GameScene.Make("FacebookLoginButton", GameScene.Make("MainMenu", GameScene.Make("TopRightAnchor", menu).transform).transform, typeof(BoxCollider)).transform;
 		Add<UITexture>("Texture", login);
 		Toggle("AudioButton", menu);
@@ -27,28 +29,28 @@ public static class GuiScene
 		DisableGameObjectOnLoggedOut badge = Add<DisableGameObjectOnLoggedOut>("LoggedInBadge", menu);
 		badge.behavioursToDisable = new Behaviour[] { badge.gameObject.AddComponent<UISprite>() };
 
-		Root("BetterWithFacebook", cam);
-		Labels(Root("GameModeSelect", cam), "PracticeLevelLabel", "PracticeScoreLabel", "CompeteLevelLabel", "CompeteScoreLabel");
-		Root("FacebookRequired", cam);
-		Root("RulesScreen", cam);
-		Root("HowToPlayScreen", cam);
+		Root("BetterWithFacebook", camera);
+		Labels(Root("GameModeSelect", camera), "PracticeLevelLabel", "PracticeScoreLabel", "CompeteLevelLabel", "CompeteScoreLabel");
+		Root("FacebookRequired", camera);
+		Root("RulesScreen", camera);
+		Root("HowToPlayScreen", camera);
 
-		Transform ingame = Root("IngameScreen", cam);
+		Transform ingame = Root("IngameScreen", camera);
 		Labels(ingame, "IngameLevelLabel", "IngameScoreLabel");
 		Anim("JumpingTutorialRoot", ingame, "TrickTutorialPopup");
 
-		Transform pause = Root("PauseScreen", cam);
+		Transform pause = Root("PauseScreen", camera);
 		Add<UISprite>("PAUSE_BG", pause).alpha = 0.6f;
 		Toggle("AudioButton", pause);
 
-		Transform level = Root("LevelScreen", cam);
+		Transform level = Root("LevelScreen", camera);
 		Labels(level, "TotalScoreLabel", "LevelScoreLabel", "LevelLabel", "LevelUnlockedLabel");
 		Anim("AnimatedBar_Root", level, "FillBar");
 		Anim("Animated_HandTexture", level, "HandTurn");
 
-		Labels(Root("GameOverScreen", cam), "GameOverLevelLabel");
+		Labels(Root("GameOverScreen", camera), "GameOverLevelLabel");
 
-		Transform board = Root("LeaderboardScreen", cam);
+		Transform board = Root("LeaderboardScreen", camera);
 		Add<UISlicedSprite>("_topBarWhite", board);
 		Add<UISlicedSprite>("_bottomBarWhite", board);
 		Transform ribbon = GameScene.Make("MeRibbon", board).transform;
@@ -66,15 +68,15 @@ public static class GuiScene
 			entry.picture = Add<UITexture>(entry.name + "Picture", entry.transform);
 		}
 
-		GUIBackgroundSwitcher switcher = Root("BGMainMenu", cam).gameObject.AddComponent<GUIBackgroundSwitcher>();
+		GUIBackgroundSwitcher switcher = Root("BGMainMenu", camera).gameObject.AddComponent<GUIBackgroundSwitcher>();
 		switcher.defaultBackground = Add<UISprite>("BGMainMenuDefault", switcher.transform);
 		switcher.otherBackground = Add<UISprite>("BGMainMenuOther", switcher.transform);
-		foreach (string bg in new[] { "BGGamemodeSelect", "BGHowToPlayA", "BGHowToPlayB", "BGGameOver", "BGLevelComplete", "BGLeaderboard" })
-			Root(bg, cam);
+		foreach (string background in new[] { "BGGamemodeSelect", "BGHowToPlayA", "BGHowToPlayB", "BGGameOver", "BGLevelComplete", "BGLeaderboard" })
+			Root(background, camera);
 
-		Labels(Root("AlertMessage", cam), "AlertHead", "AlertBody", "AlertOk");
-		Root("ConfirmQuit", cam);
-		Root("ConfirmEraseTrainingScore", cam);
+		Labels(Root("AlertMessage", camera), "AlertHead", "AlertBody", "AlertOk");
+		Root("ConfirmQuit", camera);
+		Root("ConfirmEraseTrainingScore", camera);
 	}
 
 	static T Add<T>(string pName, Transform pParent) where T : Component
@@ -104,9 +106,9 @@ public static class GuiScene
 	/// <summary>An object whose Animation holds one clip, also its default clip.</summary>
 	static void Anim(string pName, Transform pParent, string pClip)
 	{
-		Animation anim = Add<Animation>(pName, pParent);
-		anim.clip = new AnimationClip();
-		anim.clip.name = pClip;
-		anim.AddClip(anim.clip, pClip);
+		Animation animation = Add<Animation>(pName, pParent);
+		animation.clip = new AnimationClip();
+		animation.clip.name = pClip;
+		animation.AddClip(animation.clip, pClip);
 	}
 }

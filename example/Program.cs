@@ -40,55 +40,64 @@ public static class Program
 	static bool Run(string pLine)
 	{
 		int space = pLine.IndexOf(' ');
-		string cmd = space < 0 ? pLine : pLine.Substring(0, space);
-		string arg = space < 0 ? "" : pLine.Substring(space + 1).Trim();
-		switch (cmd)
+		string command = space < 0 ? pLine : pLine.Substring(0, space);
+		string argument = space < 0 ? "" : pLine.Substring(space + 1).Trim();
+		switch (command)
 		{
 			case "send":
-				List<GameObject> receivers = Active().Where(g => HasMethod(g, arg)).ToList();
+				List<GameObject> receivers = Active().Where(gameObject => HasMethod(gameObject, argument)).ToList();
 				foreach (GameObject go in receivers)
-					go.SendMessage(arg, SendMessageOptions.DontRequireReceiver);
-				if (receivers.Count == 0) Console.WriteLine("no active object has " + arg);
+					go.SendMessage(argument, SendMessageOptions.DontRequireReceiver);
+				if (receivers.Count == 0)
+					Console.WriteLine("no active object has " + argument);
 				return receivers.Count > 0;
 			case "click":
-				GameObject target = Active().FirstOrDefault(g => g.name == arg);
-				if (target == null) { Console.WriteLine("no active object " + arg); return false; }
+				GameObject target = Active().FirstOrDefault(gameObject => gameObject.name == argument);
+				if (target == null)
+				{
+					Console.WriteLine("no active object " + argument);
+					return false;
+				}
 				target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				return true;
 			case "key":
 				KeyCode key;
-				if (!Enum.TryParse(arg, true, out key)) break;
+				if (!Enum.TryParse(argument, true, out key))
+					break;
 				Host.PressKey(key);
 				return true;
 			case "swipe":
-				int d = Array.IndexOf(new[] { "left", "right", "up", "down" }, arg);
-				if (d < 0) break;
+				int direction = Array.IndexOf(new[] { "left", "right", "up", "down" }, argument);
+				if (direction < 0)
+					break;
 				Vector2 from = new Vector2(Screen.width / 2f, Screen.height / 2f);
-				Vector2 to = from + new[] { new Vector2(-1, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(0, -1) }[d] * 100;
+				Vector2 to = from + new[] { new Vector2(-1, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(0, -1) }[direction] * 100;
 				Touch(from, TouchPhase.Began);
 				Touch(to, TouchPhase.Moved);
 				Touch(to, TouchPhase.Ended);
 				return true;
 			case "tilt":
 				// LandscapeLeft: the rider leans left when -acceleration.y * 3 <= -0.3.
-				int t = Array.IndexOf(new[] { "left", "none", "right" }, arg);
-				if (t < 0) break;
-				Host.Acceleration = new Vector3(0, 0.5f - 0.5f * t, 0);
+				int tilt = Array.IndexOf(new[] { "left", "none", "right" }, argument);
+				if (tilt < 0)
+					break;
+				Host.Acceleration = new Vector3(0, 0.5f - 0.5f * tilt, 0);
 				return true;
 			case "wait":
 				float seconds;
-				if (!float.TryParse(arg, NumberStyles.Float, INV, out seconds)) break;
+				if (!float.TryParse(argument, NumberStyles.Float, INV, out seconds))
+					break;
 				Host.Run(seconds);
 				return false;
 			case "pause":
 			case "resume":
-				Host.ApplicationPause(cmd == "pause");
+				Host.ApplicationPause(command == "pause");
 				return true;
 			case "show":
 				Show();
 				return false;
 			case "inspect":
-				Inspect(arg);
+				Inspect(argument);
 				return false;
 		}
 		Console.WriteLine(USAGE);
@@ -105,10 +114,18 @@ public static class Program
 
 	static void Show()
 	{
+		string[] kindNames = { "panel", "background", "popup" };
 		List<string>[] kinds = { new List<string>(), new List<string>(), new List<string>() };
-		foreach (GameObject go in Active().Where(g => g.GetComponent<Panel>() != null))
-			kinds[go.name.StartsWith("BG") ? 1 : Array.IndexOf(POPUPS, go.name) >= 0 ? 2 : 0].Add(go.name);
-		Console.WriteLine(string.Join("  ", new[] { "panel", "background", "popup" }.Select((k, i) => k + ": " + (kinds[i].Count == 0 ? "None" : string.Join(", ", kinds[i])))));
+		foreach (GameObject go in Active().Where(gameObject => gameObject.GetComponent<Panel>() != null))
+		{
+			int kind = 0;
+			if (go.name.StartsWith("BG"))
+				kind = 1;
+			else if (Array.IndexOf(POPUPS, go.name) >= 0)
+				kind = 2;
+			kinds[kind].Add(go.name);
+		}
+		Console.WriteLine(string.Join("  ", kindNames.Select((kindName, index) => kindName + ": " + (kinds[index].Count == 0 ? "None" : string.Join(", ", kinds[index])))));
 		foreach (GameObject go in Active())
 		{
 			UILabel label = go.GetComponent<UILabel>();
@@ -121,27 +138,33 @@ public static class Program
 
 	static void Inspect(string pName)
 	{
-		GameObject go = Active().FirstOrDefault(g => g.name == pName) ?? Host.Objects.FirstOrDefault(g => g.name == pName);
-		if (go == null) { Console.WriteLine("no object " + pName); return; }
-		Console.WriteLine(pName + ": position " + Format(go.transform.position) + " local " + Format(go.transform.localPosition) + " rotation " + Format(go.transform.eulerAngles) + " active " + go.activeInHierarchy);
-		foreach (Component c in go.GetComponents<Component>())
+		GameObject go = Active().FirstOrDefault(gameObject => gameObject.name == pName) ?? Host.Objects.FirstOrDefault(gameObject => gameObject.name == pName);
+		if (go == null)
 		{
-			Console.WriteLine("  " + c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""));
+			Console.WriteLine("no object " + pName);
+			return;
+		}
+		Console.WriteLine(pName + ": position " + Format(go.transform.position) + " local " + Format(go.transform.localPosition) + " rotation " + Format(go.transform.eulerAngles) + " active " + go.activeInHierarchy);
+		foreach (Component component in go.GetComponents<Component>())
+		{
+			Console.WriteLine("  " + component.GetType().Name + (component is Behaviour && !((Behaviour)component).enabled ? " (disabled)" : ""));
 			// Static members too (AudioListener.volume); the transform is above.
 			const BindingFlags PUBLIC = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
-			for (Type type = c.GetType(); !(c is Transform) && !Base(type); type = type.BaseType)
+			for (Type type = component.GetType(); !(component is Transform) && !Base(type); type = type.BaseType)
 			{
-				foreach (FieldInfo f in type.GetFields(PUBLIC))
-					Print(f.Name, f.FieldType, () => f.GetValue(c));
+				foreach (FieldInfo field in type.GetFields(PUBLIC))
+					Print(field.Name, field.FieldType, () => field.GetValue(component));
 				// Properties of other types are skipped: some make copies (Renderer.material).
-				foreach (PropertyInfo p in type.GetProperties(PUBLIC))
-					if (p.GetIndexParameters().Length == 0 && p.CanRead && Simple(p.PropertyType))
-						Print(p.Name, p.PropertyType, () => p.GetValue(c));
+				foreach (PropertyInfo property in type.GetProperties(PUBLIC))
+				{
+					if (property.GetIndexParameters().Length == 0 && property.CanRead && Simple(property.PropertyType))
+						Print(property.Name, property.PropertyType, () => property.GetValue(component));
+				}
 			}
-			Animation anim = c as Animation;
-			if (anim != null && anim.clip != null)
+			Animation animation = component as Animation;
+			if (animation != null && animation.clip != null)
 			{
-				AnimationState state = anim[anim.clip.name];
+				AnimationState state = animation[animation.clip.name];
 				Console.WriteLine("    " + state.name + ": enabled " + state.enabled + " time " + Format(state.time) + " speed " + Format(state.speed));
 			}
 		}
@@ -156,7 +179,13 @@ public static class Program
 	static void Print(string pName, Type pType, Func<object> pGet)
 	{
 		object value = null;
-		try { value = pGet(); } catch (Exception) { }
+		try
+		{
+			value = pGet();
+		}
+		catch (Exception)
+		{
+		}
 		if (Simple(pType))
 			Console.WriteLine("    " + pName + " = " + Format(value));
 		else if (value as UnityEngine.Object != null)
@@ -174,22 +203,26 @@ public static class Program
 		if (pValue is float)
 			return ((float)pValue).ToString("0.###", INV);
 		if (pValue is ValueType && !pValue.GetType().IsPrimitive && !pValue.GetType().IsEnum)
-			return "(" + string.Join(", ", pValue.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => Format(f.GetValue(pValue)))) + ")";
+			return "(" + string.Join(", ", pValue.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Select(field => Format(field.GetValue(pValue)))) + ")";
 		return pValue == null ? "null" : Convert.ToString(pValue, INV);
 	}
 
 	static IEnumerable<GameObject> Active()
 	{
-		return Host.Objects.Where(g => g.activeInHierarchy);
+		return Host.Objects.Where(gameObject => gameObject.activeInHierarchy);
 	}
 
 	/// <summary>As SendMessage finds methods: any access.</summary>
 	static bool HasMethod(GameObject pObject, string pMethod)
 	{
-		foreach (Component c in pObject.GetComponents<Component>())
-			for (Type type = c.GetType(); !Base(type); type = type.BaseType)
-				if (type.GetMethods(ALL).Any(m => m.Name == pMethod))
+		foreach (Component component in pObject.GetComponents<Component>())
+		{
+			for (Type type = component.GetType(); !Base(type); type = type.BaseType)
+			{
+				if (type.GetMethods(ALL).Any(method => method.Name == pMethod))
 					return true;
+			}
+		}
 		return false;
 	}
 }
