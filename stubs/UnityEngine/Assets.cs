@@ -34,30 +34,26 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		[NonSerialized] internal Renderer _owner;
-		Dictionary<string, Matrix4x4> _props = new Dictionary<string, Matrix4x4>();
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
 		public Material(string n) { name = n; }
 		public Material(Material m)
 		{
 			(name, mainTexture, mainTextureOffset) = (m.name, m.mainTexture, m.mainTextureOffset);
-			_props = new Dictionary<string, Matrix4x4>(m._props);
 		}
-		internal override Object Copy() => new Material(this) { name = name + "(Clone)" };
-		public void SetMatrix(string n, Matrix4x4 v) => _props[n] = v;
-		public Matrix4x4 GetMatrix(string n) => _props.TryGetValue(n, out Matrix4x4 v) ? v : Matrix4x4.identity;
+		public void SetMatrix(string n, Matrix4x4 v) { }
 	}
-	public class Texture : Object { public int width, height; }
+	public class Texture : Object { }
 	public class Texture2D : Texture
 	{
-		public Texture2D(int w, int h) { width = w; height = h; }
+		public Texture2D(int w, int h) { }
 	}
 	public class TextAsset : Object
 	{
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; }
 	}
-	public class AudioClip : Object { public float length; }
+	public class AudioClip : Object { }
 	public class AudioListener : Behaviour { public static float volume = 1; }
 	public class AudioSource : Behaviour
 	{
@@ -89,7 +85,6 @@ namespace UnityEngine
 		}
 		public void AddClip(AnimationClip c, string n) => _ = this[n];
 		public bool isPlaying => playingClip != null;
-		public bool IsPlaying(string n) => playingClip == n;
 		public bool Play() => Play(clip?.name ?? _s.Keys.FirstOrDefault());
 		public bool Play(string n)
 		{
@@ -107,7 +102,6 @@ namespace UnityEngine
 	{
 		public bool isPlaying;
 		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
 	}
 	public class Collider : Component
 	{
@@ -120,13 +114,7 @@ namespace UnityEngine
 		public Vector3 center, size = Vector3.one;
 		internal override void Box(out Vector3 c, out Vector3 h) { c = transform.TransformPoint(center); h = Abs(Vector3.Scale(size * 0.5f, transform.lossyScale)); }
 	}
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override void Box(out Vector3 c, out Vector3 h) { c = transform.TransformPoint(center); h = Abs(transform.lossyScale * radius); }
-	}
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3 }
 	public class Camera : Behaviour
 	{
 		public static Camera main { get { var l = Host.Live<Camera>(); return l.FirstOrDefault(c => c.tag == "MainCamera") ?? l.FirstOrDefault(); } }
@@ -138,7 +126,7 @@ namespace UnityEngine
 		public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
 		public float aspect => pixelRect.width / pixelRect.height;
 		public Matrix4x4 worldToCameraMatrix => Matrix4x4.Scale(new Vector3(1, 1, -1)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
-		Vector2 Half(float d) { float h = orthographic ? orthographicSize : d * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2); return new Vector2(h * aspect, h); }
+		Vector2 Half(float d) { float h = orthographic ? orthographicSize : d * MathF.Tan(fieldOfView * Mathf.Deg2Rad / 2); return new Vector2(h * aspect, h); }
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			Vector3 v = worldToCameraMatrix.MultiplyPoint3x4(p);
@@ -157,9 +145,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static Dictionary<string, Object> _cache = new Dictionary<string, Object>();
-		public static Object Load(string path) => Load(path, typeof(Object));
-		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-		public static Object Load(string path, Type t)
+		public static Object Load(string path)
 		{
 			string dir = Path.Combine(Host.Root, "src", "Resources", Path.GetDirectoryName(path) ?? ""), n = Path.GetFileName(path);
 			if (!Directory.Exists(dir)) return null;
@@ -175,7 +161,7 @@ namespace UnityEngine
 					o.name = n;
 					_cache[f] = o;
 				}
-				if (t.IsInstanceOfType(o)) return o;
+				return o;
 			}
 			return null;
 		}

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Input, Screen, Application, Debug, PlayerPrefs and WWW (loopback HTTP only).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended = 3 }
 	public struct Touch
 	{
 		public int fingerId { get; set; }
@@ -19,8 +18,7 @@ namespace UnityEngine
 	}
 	public enum KeyCode
 	{
-		None = 0, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, S = 115, W = 119,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319
+		Escape = 27, Space = 32, A = 97, D = 100, RightArrow = 275, LeftArrow = 276
 	}
 	public static class Input
 	{
@@ -30,27 +28,25 @@ namespace UnityEngine
 		public static Touch[] touches => (Touch[])Host._touches.Clone();
 		public static Vector3 acceleration => Host.Acceleration;
 	}
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 	public static class Screen
 	{
 		public static int width => 800;
 		public static int height => 480;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 	}
-	public enum RuntimePlatform { OSXEditor = 0, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { Android = 11 }
 	public static class Application
 	{
 		public static bool isEditor => false;
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static void Quit() => Host.QuitRequested = true;
-		public static void LoadLevel(string n) => Host.Load(n, false);
 		public static void LoadLevelAdditive(string n) => Host.Load(n, true);
 		public static void OpenURL(string url) => Host.Log("OpenURL: " + url);
 	}
 	public static class Debug
 	{
 		public static void Log(object m) => Host.Log(m?.ToString() ?? "Null");
-		public static void LogWarning(object m) => Host.Log("WARNING: " + m);
 		public static void LogError(object m) => Host.Log("ERROR: " + m);
 	}
 
@@ -71,7 +67,7 @@ namespace UnityEngine
 						string[] p = l.Split('\t');
 						if (p.Length != 3) continue;
 						string k = Uri.UnescapeDataString(p[1]), v = Uri.UnescapeDataString(p[2]);
-						_d[k] = p[0] == "i" ? int.Parse(v) : p[0] == "f" ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : v;
+						_d[k] = p[0] == "i" ? int.Parse(v) : v;
 					}
 				return _d;
 			}
@@ -79,19 +75,13 @@ namespace UnityEngine
 		static T Get<T>(string k, T d) => D.TryGetValue(k, out object v) && v is T t ? t : d;
 		static void Set(string k, object v) { D[k] = v; Save(); }
 		public static int GetInt(string k, int d = 0) => Get(k, d);
-		public static float GetFloat(string k, float d = 0) => Get(k, d);
 		public static string GetString(string k, string d = "") => Get(k, d);
 		public static void SetInt(string k, int v) => Set(k, v);
-		public static void SetFloat(string k, float v) => Set(k, v);
 		public static void SetString(string k, string v) => Set(k, v ?? "");
-		public static bool HasKey(string k) => D.ContainsKey(k);
-		public static void DeleteKey(string k) { D.Remove(k); Save(); }
-		public static void DeleteAll() { D.Clear(); Save(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
-			File.WriteAllLines(FilePath, D.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t"
-				+ Uri.EscapeDataString(kv.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString())));
+			File.WriteAllLines(FilePath, D.Select(kv => (kv.Value is int ? "i" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t" + Uri.EscapeDataString(kv.Value.ToString())));
 		}
 	}
 
@@ -103,9 +93,8 @@ namespace UnityEngine
 		byte[] _bytes = new byte[0];
 		string _error;
 		public string url { get; }
-		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
-		public WWW(string url, byte[] postData, Hashtable headers)
+		public WWW(string url) : this(url, null) { }
+		public WWW(string url, byte[] postData)
 		{
 			this.url = url;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri u) || !(u.IsLoopback || u.Host == "localhost")) { _error = "Could not resolve host"; _task = Task.CompletedTask; return; }
@@ -115,13 +104,6 @@ namespace UnityEngine
 				m.Content = new ByteArrayContent(postData);
 				m.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
 			}
-			if (headers != null)
-				foreach (DictionaryEntry h in headers)
-				{
-					string k = h.Key.ToString(), v = h.Value?.ToString();
-					if (m.Content != null && k.StartsWith("Content-", StringComparison.OrdinalIgnoreCase)) { m.Content.Headers.Remove(k); m.Content.Headers.TryAddWithoutValidation(k, v); }
-					else m.Headers.TryAddWithoutValidation(k, v);
-				}
 			_task = Task.Run(async () =>
 			{
 				try

@@ -1,32 +1,32 @@
 // Stand-in for the Unity engine (UnityEngine): Transform, the object tree with local and world placement.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 _lp, _ls = Vector3.one;
 		internal Quaternion _lr = Quaternion.identity;
 		internal Transform _parent;
 		internal List<Transform> _kids = new List<Transform>();
-		public Transform parent { get => _parent; set => SetParent(value, true); }
-		public void SetParent(Transform p, bool worldPositionStays = true)
+		public Transform parent
 		{
+			get => _parent;
+			set
+			{
+			Transform p = value;
 			if (ReferenceEquals(p, _parent)) return;
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
 			_parent?._kids.Remove(this);
 			_parent = p;
 			p?._kids.Add(this);
-			if (worldPositionStays)
-			{
-				position = wp;
-				rotation = wr;
-				Vector3 s = p is null ? Vector3.one : p.lossyScale;
-				_ls = new Vector3(ws.x / s.x, ws.y / s.y, ws.z / s.z);
-			}
+			position = wp;
+			rotation = wr;
+			Vector3 s = p is null ? Vector3.one : p.lossyScale;
+			_ls = new Vector3(ws.x / s.x, ws.y / s.y, ws.z / s.z);
 			Host.Sync(_go, true);
+			}
 		}
 		public Vector3 localPosition { get => _lp; set => _lp = value; }
 		public Quaternion localRotation { get => _lr; set => _lr = value; }
@@ -43,15 +43,11 @@ namespace UnityEngine
 			get => _parent is null ? _lr : _parent.rotation * _lr;
 			set => _lr = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 		public Vector3 lossyScale => _parent is null ? _ls : Vector3.Scale(_parent.lossyScale, _ls);
-		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 		public Transform root => _parent is null ? this : _parent.root;
-		public int childCount => _kids.Count;
-		public Transform GetChild(int i) => _kids[i];
-		public IEnumerator GetEnumerator() => _kids.ToArray().GetEnumerator();
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -61,8 +57,6 @@ namespace UnityEngine
 		}
 		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
 		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-		public void LookAt(Transform t) => LookAt(t.position, Vector3.up);
-		public void LookAt(Vector3 p) => LookAt(p, Vector3.up);
-		public void LookAt(Vector3 p, Vector3 up) { if (p != position) rotation = Quaternion.LookRotation(p - position, up); }
+		public void LookAt(Transform t) { Vector3 p = t.position; if (p != position) rotation = Quaternion.LookRotation(p - position, Vector3.up); }
 	}
 }
