@@ -269,7 +269,7 @@ namespace UnityEngine
 		{
 			var g = new GameObject(s.name) { tag = s.tag, layer = s.layer, _self = s._self };
 			Transform t = g.transform, st = s.transform;
-			(t._lp, t._lr, t._ls, t._parent) = (st._lp, st._lr, st._ls, parent);
+			(t._localPosition, t._localRotation, t._localScale, t._parent) = (st._localPosition, st._localRotation, st._localScale, parent);
 			parent?._kids.Add(t);
 			map[s] = g;
 			map[st] = t;

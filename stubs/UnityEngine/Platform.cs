@@ -3,8 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -16,110 +16,277 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
 	}
-	public enum KeyCode
-	{
-		Escape = 27, Space = 32, A = 97, D = 100, RightArrow = 275, LeftArrow = 276
-	}
+	public enum KeyCode { Escape = 27, Space = 32, A = 97, D = 100, RightArrow = 275, LeftArrow = 276 }
 	public static class Input
 	{
-		public static bool GetKey(KeyCode k) => Host._down.Contains(k) || Host._held.Contains(k);
-		public static bool GetKeyDown(KeyCode k) => Host._down.Contains(k);
-		public static int touchCount => Host._touches.Length;
-		public static Touch[] touches => (Touch[])Host._touches.Clone();
-		public static Vector3 acceleration => Host.Acceleration;
+		public static bool GetKey(KeyCode pKey)
+		{
+			return Host._down.Contains(pKey) || Host._held.Contains(pKey);
+		}
+		public static bool GetKeyDown(KeyCode pKey)
+		{
+			return Host._down.Contains(pKey);
+		}
+		public static int touchCount
+		{
+			get
+			{
+				return Host._touches.Length;
+			}
+		}
+		public static Touch[] touches
+		{
+			get
+			{
+				return (Touch[])Host._touches.Clone();
+			}
+		}
+		public static Vector3 acceleration
+		{
+			get
+			{
+				return Host.Acceleration;
+			}
+		}
 	}
 	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 	public static class Screen
 	{
-		public static int width => 800;
-		public static int height => 480;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+		static ScreenOrientation _orientation = ScreenOrientation.LandscapeLeft;
+		public static int width
+		{
+			get
+			{
+				return 800;
+			}
+		}
+		public static int height
+		{
+			get
+			{
+				return 480;
+			}
+		}
+		public static ScreenOrientation orientation
+		{
+			get
+			{
+				return _orientation;
+			}
+			set
+			{
+				_orientation = value;
+			}
+		}
 	}
 	public enum RuntimePlatform { Android = 11 }
 	public static class Application
 	{
-		public static bool isEditor => false;
-		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static void Quit() => Host.QuitRequested = true;
-		public static void LoadLevelAdditive(string n) => Host.Load(n, true);
-		public static void OpenURL(string url) => Host.Log("OpenURL: " + url);
+		public static bool isEditor
+		{
+			get
+			{
+				return false;
+			}
+		}
+		public static RuntimePlatform platform
+		{
+			get
+			{
+				return RuntimePlatform.Android;
+			}
+		}
+		public static void Quit()
+		{
+			Host.QuitRequested = true;
+		}
+		public static void LoadLevelAdditive(string pName)
+		{
+			Host.Load(pName, true);
+		}
+		public static void OpenURL(string pUrl)
+		{
+			Host.Log("OpenURL: " + pUrl);
+		}
 	}
 	public static class Debug
 	{
-		public static void Log(object m) => Host.Log(m?.ToString() ?? "Null");
-		public static void LogError(object m) => Host.Log("ERROR: " + m);
+		public static void Log(object pMessage)
+		{
+			Host.Log(pMessage == null ? "Null" : pMessage.ToString() ?? "Null");
+		}
+		public static void LogError(object pMessage)
+		{
+			Host.Log("ERROR: " + pMessage);
+		}
 	}
 
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> _d;
-		static string FilePath => Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS") is { Length: > 0 } p ? p
-			: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "game", "playerprefs.txt");
-		static Dictionary<string, object> D
+		static Dictionary<string, object> _values;
+		static string FilePath
 		{
 			get
 			{
-				if (_d != null) return _d;
-				_d = new Dictionary<string, object>();
-				if (File.Exists(FilePath))
-					foreach (string l in File.ReadAllLines(FilePath))
-					{
-						string[] p = l.Split('\t');
-						if (p.Length != 3) continue;
-						string k = Uri.UnescapeDataString(p[1]), v = Uri.UnescapeDataString(p[2]);
-						_d[k] = p[0] == "i" ? int.Parse(v) : v;
-					}
-				return _d;
+				string path = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
+				if (!string.IsNullOrEmpty(path))
+					return path;
+				return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "game", "playerprefs.txt");
 			}
 		}
-		static T Get<T>(string k, T d) => D.TryGetValue(k, out object v) && v is T t ? t : d;
-		static void Set(string k, object v) { D[k] = v; Save(); }
-		public static int GetInt(string k, int d = 0) => Get(k, d);
-		public static string GetString(string k, string d = "") => Get(k, d);
-		public static void SetInt(string k, int v) => Set(k, v);
-		public static void SetString(string k, string v) => Set(k, v ?? "");
+		static Dictionary<string, object> Values
+		{
+			get
+			{
+				if (_values != null)
+					return _values;
+				_values = new Dictionary<string, object>();
+				if (File.Exists(FilePath))
+					foreach (string line in File.ReadAllLines(FilePath))
+					{
+						string[] parts = line.Split('\t');
+						if (parts.Length != 3)
+							continue;
+						string key = Uri.UnescapeDataString(parts[1]);
+						string value = Uri.UnescapeDataString(parts[2]);
+						if (parts[0] == "i")
+							_values[key] = int.Parse(value);
+						else
+							_values[key] = value;
+					}
+				return _values;
+			}
+		}
+		static T Get<T>(string pKey, T pDefault)
+		{
+			object value;
+			if (Values.TryGetValue(pKey, out value) && value is T)
+				return (T)value;
+			return pDefault;
+		}
+		static void Set(string pKey, object pValue)
+		{
+			Values[pKey] = pValue;
+			Save();
+		}
+		public static int GetInt(string pKey, int pDefault = 0)
+		{
+			return Get(pKey, pDefault);
+		}
+		public static string GetString(string pKey, string pDefault = "")
+		{
+			return Get(pKey, pDefault);
+		}
+		public static void SetInt(string pKey, int pValue)
+		{
+			Set(pKey, pValue);
+		}
+		public static void SetString(string pKey, string pValue)
+		{
+			Set(pKey, pValue ?? "");
+		}
 		public static void Save()
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
-			File.WriteAllLines(FilePath, D.Select(kv => (kv.Value is int ? "i" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t" + Uri.EscapeDataString(kv.Value.ToString())));
+			File.WriteAllLines(FilePath, Values.Select(entry => (entry.Value is int ? "i" : "s") + "\t" + Uri.EscapeDataString(entry.Key) + "\t" + Uri.EscapeDataString(entry.Value.ToString())));
 		}
 	}
 
 	public sealed class WWW : IDisposable
 	{
-		static readonly HttpClient _http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+		static readonly HttpClient _http = new HttpClient();
 		readonly Task _task;
-		readonly System.Threading.CancellationTokenSource _cancel = new System.Threading.CancellationTokenSource();
+		readonly CancellationTokenSource _cancel = new CancellationTokenSource();
 		byte[] _bytes = new byte[0];
 		string _error;
-		public string url { get; }
-		public WWW(string url) : this(url, null) { }
-		public WWW(string url, byte[] postData)
+		public string url { get; private set; }
+		static WWW()
 		{
-			this.url = url;
-			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri u) || !(u.IsLoopback || u.Host == "localhost")) { _error = "Could not resolve host"; _task = Task.CompletedTask; return; }
-			var m = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, u);
-			if (postData != null)
+			_http.Timeout = TimeSpan.FromSeconds(20);
+		}
+		public WWW(string pUrl) : this(pUrl, null)
+		{
+		}
+		public WWW(string pUrl, byte[] pPostData)
+		{
+			url = pUrl;
+			Uri uri;
+			if (!Uri.TryCreate(pUrl, UriKind.Absolute, out uri) || !(uri.IsLoopback || uri.Host == "localhost"))
 			{
-				m.Content = new ByteArrayContent(postData);
-				m.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
+				_error = "Could not resolve host";
+				_task = Task.CompletedTask;
+				return;
 			}
-			_task = Task.Run(async () =>
+			HttpRequestMessage request = new HttpRequestMessage(pPostData == null ? HttpMethod.Get : HttpMethod.Post, uri);
+			if (pPostData != null)
+			{
+				request.Content = new ByteArrayContent(pPostData);
+				request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
+			}
+			_task = Task.Run(() =>
 			{
 				try
 				{
-					var r = await _http.SendAsync(m, _cancel.Token);
-					_bytes = await r.Content.ReadAsByteArrayAsync();
-					if (!r.IsSuccessStatusCode) _error = (int)r.StatusCode + " " + r.ReasonPhrase;
+					HttpResponseMessage response = _http.SendAsync(request, _cancel.Token).GetAwaiter().GetResult();
+					_bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+					if (!response.IsSuccessStatusCode)
+						_error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
-				catch (Exception e) { _error = e is TaskCanceledException ? "Request timed out" : e.Message; }
+				catch (Exception exception)
+				{
+					_error = exception is TaskCanceledException ? "Request timed out" : exception.Message;
+				}
 			});
 		}
-		public bool isDone { get { try { _task.Wait(TimeSpan.FromSeconds(30)); } catch { } return _task.IsCompleted; } }
-		public string error => isDone ? _error : null;
-		public byte[] bytes => isDone ? _bytes : new byte[0];
-		public string text => System.Text.Encoding.UTF8.GetString(bytes);
-		public Texture2D texture => bytes.Length > 0 ? new Texture2D(0, 0) { name = url } : null;
-		public void Dispose() => _cancel.Cancel();
+		public bool isDone
+		{
+			get
+			{
+				try
+				{
+					_task.Wait(TimeSpan.FromSeconds(30));
+				}
+				catch
+				{
+				}
+				return _task.IsCompleted;
+			}
+		}
+		public string error
+		{
+			get
+			{
+				return isDone ? _error : null;
+			}
+		}
+		public byte[] bytes
+		{
+			get
+			{
+				return isDone ? _bytes : new byte[0];
+			}
+		}
+		public string text
+		{
+			get
+			{
+				return System.Text.Encoding.UTF8.GetString(bytes);
+			}
+		}
+		public Texture2D texture
+		{
+			get
+			{
+				if (bytes.Length == 0)
+					return null;
+				Texture2D texture = new Texture2D(0, 0);
+				texture.name = url;
+				return texture;
+			}
+		}
+		public void Dispose()
+		{
+			_cancel.Cancel();
+		}
 	}
 }

@@ -5,58 +5,165 @@ namespace UnityEngine
 {
 	public class Transform : Component
 	{
-		internal Vector3 _lp, _ls = Vector3.one;
-		internal Quaternion _lr = Quaternion.identity;
+		internal Vector3 _localPosition;
+		internal Vector3 _localScale = Vector3.one;
+		internal Quaternion _localRotation = Quaternion.identity;
 		internal Transform _parent;
 		internal List<Transform> _kids = new List<Transform>();
 		public Transform parent
 		{
-			get => _parent;
+			get
+			{
+				return _parent;
+			}
 			set
 			{
-			Transform p = value;
-			if (ReferenceEquals(p, _parent)) return;
-			Vector3 wp = position, ws = lossyScale;
-			Quaternion wr = rotation;
-			_parent?._kids.Remove(this);
-			_parent = p;
-			p?._kids.Add(this);
-			position = wp;
-			rotation = wr;
-			Vector3 s = p is null ? Vector3.one : p.lossyScale;
-			_ls = new Vector3(ws.x / s.x, ws.y / s.y, ws.z / s.z);
-			Host.Sync(_go, true);
+				if (ReferenceEquals(value, _parent))
+					return;
+				Vector3 worldPosition = position;
+				Vector3 worldScale = lossyScale;
+				Quaternion worldRotation = rotation;
+				if (!ReferenceEquals(_parent, null))
+					_parent._kids.Remove(this);
+				_parent = value;
+				if (!ReferenceEquals(value, null))
+					value._kids.Add(this);
+				position = worldPosition;
+				rotation = worldRotation;
+				Vector3 parentScale = ReferenceEquals(value, null) ? Vector3.one : value.lossyScale;
+				_localScale = new Vector3(worldScale.x / parentScale.x, worldScale.y / parentScale.y, worldScale.z / parentScale.z);
+				Host.Sync(_go, true);
 			}
 		}
-		public Vector3 localPosition { get => _lp; set => _lp = value; }
-		public Quaternion localRotation { get => _lr; set => _lr = value; }
-		public Vector3 localScale { get => _ls; set => _ls = value; }
-		public Matrix4x4 localToWorldMatrix => _parent is null ? Matrix4x4.TRS(_lp, _lr, _ls) : _parent.localToWorldMatrix * Matrix4x4.TRS(_lp, _lr, _ls);
-		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
+		public Vector3 localPosition
+		{
+			get
+			{
+				return _localPosition;
+			}
+			set
+			{
+				_localPosition = value;
+			}
+		}
+		public Quaternion localRotation
+		{
+			get
+			{
+				return _localRotation;
+			}
+			set
+			{
+				_localRotation = value;
+			}
+		}
+		public Vector3 localScale
+		{
+			get
+			{
+				return _localScale;
+			}
+			set
+			{
+				_localScale = value;
+			}
+		}
+		public Matrix4x4 localToWorldMatrix
+		{
+			get
+			{
+				Matrix4x4 local = Matrix4x4.TRS(_localPosition, _localRotation, _localScale);
+				return ReferenceEquals(_parent, null) ? local : _parent.localToWorldMatrix * local;
+			}
+		}
+		public Matrix4x4 worldToLocalMatrix
+		{
+			get
+			{
+				return localToWorldMatrix.inverse;
+			}
+		}
 		public Vector3 position
 		{
-			get => _parent is null ? _lp : _parent.TransformPoint(_lp);
-			set => _lp = _parent is null ? value : _parent.InverseTransformPoint(value);
+			get
+			{
+				return ReferenceEquals(_parent, null) ? _localPosition : _parent.TransformPoint(_localPosition);
+			}
+			set
+			{
+				_localPosition = ReferenceEquals(_parent, null) ? value : _parent.InverseTransformPoint(value);
+			}
 		}
 		public Quaternion rotation
 		{
-			get => _parent is null ? _lr : _parent.rotation * _lr;
-			set => _lr = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value;
+			get
+			{
+				return ReferenceEquals(_parent, null) ? _localRotation : _parent.rotation * _localRotation;
+			}
+			set
+			{
+				_localRotation = ReferenceEquals(_parent, null) ? value : Quaternion.Inverse(_parent.rotation) * value;
+			}
 		}
-		public Vector3 eulerAngles => rotation.eulerAngles;
-		public Vector3 lossyScale => _parent is null ? _ls : Vector3.Scale(_parent.lossyScale, _ls);
-		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
-		public Transform root => _parent is null ? this : _parent.root;
-		public Transform Find(string n)
+		public Vector3 eulerAngles
 		{
-			Transform t = this;
-			foreach (string s in n.Split('/'))
-				if ((t = t._kids.Find(k => !k._dead && k.name == s)) is null) return null;
-			return t;
+			get
+			{
+				return rotation.eulerAngles;
+			}
 		}
-		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
-		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-		public void LookAt(Transform t) { Vector3 p = t.position; if (p != position) rotation = Quaternion.LookRotation(p - position, Vector3.up); }
+		public Vector3 lossyScale
+		{
+			get
+			{
+				return ReferenceEquals(_parent, null) ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
+			}
+		}
+		public Vector3 forward
+		{
+			get
+			{
+				return rotation * Vector3.forward;
+			}
+		}
+		public Vector3 right
+		{
+			get
+			{
+				return rotation * Vector3.right;
+			}
+		}
+		public Transform root
+		{
+			get
+			{
+				return ReferenceEquals(_parent, null) ? this : _parent.root;
+			}
+		}
+		public Transform Find(string pPath)
+		{
+			Transform found = this;
+			foreach (string part in pPath.Split('/'))
+			{
+				found = found._kids.Find(kid => !kid._dead && kid.name == part);
+				if (ReferenceEquals(found, null))
+					return null;
+			}
+			return found;
+		}
+		public Vector3 TransformPoint(Vector3 pPoint)
+		{
+			return localToWorldMatrix.MultiplyPoint3x4(pPoint);
+		}
+		public Vector3 InverseTransformPoint(Vector3 pPoint)
+		{
+			return worldToLocalMatrix.MultiplyPoint3x4(pPoint);
+		}
+		public void LookAt(Transform pTarget)
+		{
+			Vector3 target = pTarget.position;
+			if (target != position)
+				rotation = Quaternion.LookRotation(target - position, Vector3.up);
+		}
 	}
 }
