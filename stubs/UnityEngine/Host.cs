@@ -39,7 +39,6 @@ namespace UnityEngine
 		public static void RegisterScene(string pName, Action pBuild) => _scenes[pName] = pBuild;
 		public static void LoadScene(string pName) => Load(pName, false);
 		public static void PressKey(KeyCode pKey) => _press.Add(pKey);
-		public static void HoldKey(KeyCode pKey, bool pDown) { if (!pDown) _held.Remove(pKey); else if (_held.Add(pKey)) _press.Add(pKey); }
 		public static void ApplicationPause(bool pPaused) { foreach (var b in Live<MonoBehaviour>()) Call(b, "OnApplicationPause", pPaused); }
 		public static void Run(float pSeconds) { for (int i = Mathf.RoundToInt(pSeconds / FrameStep); i > 0 && !QuitRequested; i--) Frame(); }
 
@@ -48,21 +47,9 @@ namespace UnityEngine
 			for (Type t = pTarget.GetType(); t != null; t = t.BaseType)
 			{
 				FieldInfo f = t.GetField(pField, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null) { f.SetValue(pTarget, Fit(pValue, f.FieldType)); return; }
+				if (f != null) { f.SetValue(pTarget, pValue); return; }
 			}
-			PropertyInfo p = pTarget.GetType().GetProperty(pField) ?? throw new MissingFieldException(pTarget.GetType().Name, pField);
-			p.SetValue(pTarget, Fit(pValue, p.PropertyType));
-		}
-		static object Fit(object v, Type t)
-		{
-			if (v == null || t.IsInstanceOfType(v)) return v;
-			if (v is Array a && t.IsArray)
-			{
-				Array n = Array.CreateInstance(t.GetElementType(), a.Length);
-				Array.Copy(a, n, a.Length);
-				return n;
-			}
-			return t.IsEnum ? Enum.ToObject(t, v) : Convert.ChangeType(v, t);
+			throw new MissingFieldException(pTarget.GetType().Name, pField);
 		}
 
 		public static void Frame()
@@ -87,7 +74,7 @@ namespace UnityEngine
 			{
 				if (c.done || c.f >= _frame) continue;
 				object w = c.w;
-				if (w is WaitForSeconds ? _time >= c.until - 1e-6 : w is WWW x ? x.isDone : w is not Coroutine k || k.done) Step(c);
+				if (w is WaitForSeconds ? _time >= c.until - 1e-6 : w is not WWW x || x.isDone) Step(c);
 			}
 			_routines.RemoveAll(c => c.done);
 			foreach (var b in Live<MonoBehaviour>()) if (b._started && b._on) Call(b, "LateUpdate");
@@ -100,7 +87,7 @@ namespace UnityEngine
 					foreach (var b in r._go._comps.OfType<MonoBehaviour>().ToArray()) if (b._on) Call(b, "OnWillRenderObject");
 			}
 			Camera.current = null;
-			foreach (var d in _kill.ToArray()) if (d.at <= _time + 1e-6) { _kill.Remove(d); Kill(d.o); }
+			foreach (var d in _kill.ToArray()) { _kill.Remove(d); Kill(d.o); }
 			_down.Clear();
 			_touches = new Touch[0];
 			_inFrame = false;
@@ -114,7 +101,7 @@ namespace UnityEngine
 		internal static void Load(string n, bool add)
 		{
 			if (_inFrame) { _load = (n, add); return; }
-			if (!_scenes.TryGetValue(n, out Action build)) { Debug.LogError("Level '" + n + "' couldn't be loaded: not registered"); return; }
+			Action build = _scenes[n];
 			if (!add) foreach (var g in Objects) if (g.transform._parent is null && !g._keep) Kill(g);
 			_building++;
 			try { build(); }
@@ -157,8 +144,9 @@ namespace UnityEngine
 				}
 				g.transform._parent?._kids.Remove(g.transform);
 			}
-			else if (o is Component c)
+			else
 			{
+				var c = (Component)o;
 				if (c is Transform) return;
 				if (c is Behaviour b && b._on) { b._on = false; Call(b, "OnDisable"); }
 				if (c is MonoBehaviour m) m.StopAllCoroutines();
@@ -166,10 +154,9 @@ namespace UnityEngine
 				c._dead = true;
 				c._go._comps.Remove(c);
 			}
-			else o._dead = true;
 		}
 
-		internal static Type FindType(string n) => AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => new[] { a.GetType(n), a.GetType("UnityEngine." + n) })
+		internal static Type FindType(string n) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(n))
 			.FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
 
 		static Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
@@ -240,9 +227,8 @@ namespace UnityEngine
 			_touching = now;
 		}
 
-		internal static Object Clone(Object o, Vector3? p, Quaternion r)
+		internal static Object Clone(Object o, Vector3 p, Quaternion r)
 		{
-			if (o is Component oc) return ((GameObject)Clone(oc._go, p, r))._comps[oc._go._comps.IndexOf(oc)];
 			if (o is not GameObject src)
 			{
 				Object n = o.Copy();
@@ -257,17 +243,18 @@ namespace UnityEngine
 					var dc = (Component)kv.Value;
 					for (Type t = sc.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 						foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-							if (!f.IsDefined(typeof(NonSerializedAttribute))) f.SetValue(dc, Remap(f.GetValue(sc), map));
+							f.SetValue(dc, Remap(f.GetValue(sc), map));
 					if (sc is Behaviour b) ((Behaviour)dc)._enabled = b._enabled;
 				}
 			root._name = src.name + "(Clone)";
-			if (p != null) { root.transform.position = p.Value; root.transform.rotation = r; }
+			root.transform.position = p;
+			root.transform.rotation = r;
 			if (_building == 0) Sync(root, true);
 			return root;
 		}
 		static GameObject Copy(GameObject s, Transform parent, Dictionary<object, object> map)
 		{
-			var g = new GameObject(s.name) { tag = s.tag, layer = s.layer, _self = s._self };
+			var g = new GameObject(s.name) { tag = s.tag, _self = s._self };
 			Transform t = g.transform, st = s.transform;
 			(t._lp, t._lr, t._ls, t._parent) = (st._lp, st._lr, st._ls, parent);
 			parent?._kids.Add(t);
@@ -287,16 +274,10 @@ namespace UnityEngine
 		static object Remap(object v, Dictionary<object, object> map)
 		{
 			if (v is Object u) return map.TryGetValue(u, out object m) ? m : v;
-			if (v is Array a && a.Rank == 1)
+			if (v is Array a)
 			{
 				var n = (Array)a.Clone();
-				if (!a.GetType().GetElementType().IsValueType) for (int i = 0; i < a.Length; i++) n.SetValue(Remap(a.GetValue(i), map), i);
-				return n;
-			}
-			if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
-			{
-				var n = (IList)Activator.CreateInstance(v.GetType());
-				foreach (object x in l) n.Add(Remap(x, map));
+				for (int i = 0; i < a.Length; i++) n.SetValue(Remap(a.GetValue(i), map), i);
 				return n;
 			}
 			return v;
@@ -309,7 +290,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float time => (float)Host._time;
 		public static float realtimeSinceStartup => (float)Host._real;
-		public static int frameCount => Host._frame;
 		public static float timeScale { get => _scale; set => _scale = Math.Max(0, value); }
 	}
 }

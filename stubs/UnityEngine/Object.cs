@@ -24,16 +24,13 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => o is not null && !o._dead;
 		public override bool Equals(object o) => ReferenceEquals(this, o) || o is null && _dead;
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name + " (" + GetType().FullName + ")";
-		public static void Destroy(Object o, float t = 0) { if (o is not null) Host._kill.Add((o, Host._time + t)); }
-		public static void DestroyImmediate(Object o) => Host.Kill(o);
-		public static void DontDestroyOnLoad(Object o) { GameObject g = o as GameObject ?? (o as Component)?._go; if (g) g.transform.root.gameObject._keep = true; }
-		public static Object Instantiate(Object o) => Host.Clone(o, null, Quaternion.identity);
+		public static void Destroy(Object o) { if (o is not null) Host._kill.Add((o, Host._time)); }
+		public static void DontDestroyOnLoad(Object o) { if (o is GameObject g && g) g.transform.root.gameObject._keep = true; }
 		public static Object Instantiate(Object o, Vector3 p, Quaternion r) => Host.Clone(o, p, r);
 		public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).FirstOrDefault();
 		public static Object[] FindObjectsOfType(Type t)
 		{
-			var l = Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g._comps.Cast<Object>().Prepend(g)).Where(x => !x._dead && t.IsInstanceOfType(x)).ToArray();
+			var l = Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g._comps).Where(x => !x._dead && t.IsInstanceOfType(x)).ToArray();
 			Array a = Array.CreateInstance(t, l.Length);
 			l.CopyTo(a, 0);
 			return (Object[])a;
@@ -47,7 +44,6 @@ namespace UnityEngine
 		internal bool _self = true, _keep;
 		Transform _t;
 		public string tag = "Untagged";
-		public int layer;
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -58,9 +54,7 @@ namespace UnityEngine
 			foreach (Type t in components) AddComponent(t);
 		}
 		public Transform transform => _t;
-		public GameObject gameObject => this;
 		public bool active { get => _self; set => SetActive(value); }
-		public bool activeSelf => _self;
 		public bool activeInHierarchy => _self && (_t._parent is null || _t._parent._go.activeInHierarchy);
 		public void SetActive(bool v) { if (_self != v) { _self = v; Host.Sync(this, true); } }
 		public void SetActiveRecursively(bool v) { foreach (GameObject g in Tree()) g._self = v; Host.Sync(this, true); }
@@ -82,8 +76,7 @@ namespace UnityEngine
 		public Component AddComponent(Type t)
 		{
 			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type q in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (q != null && GetComponent(q) == null) AddComponent(q);
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(t, true);
 			c._go = this;
 			_comps.Add(c);
@@ -92,28 +85,10 @@ namespace UnityEngine
 		}
 		public Component GetComponent(Type t) => _comps.FirstOrDefault(c => !c._dead && t.IsInstanceOfType(c));
 		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
-		public Component[] GetComponents(Type t) => Typed<Component>(_comps, t);
-		public T[] GetComponents<T>() where T : Component => Typed<T>(_comps, typeof(T));
-		public Component GetComponentInChildren(Type t) => GetComponentsInChildren(t).FirstOrDefault();
-		public T GetComponentInChildren<T>() where T : Component => (T)GetComponentInChildren(typeof(T));
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) =>
-			Typed<Component>(Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g._comps), t);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-		static T[] Typed<T>(IEnumerable<Component> l, Type t) => l.Where(c => !c._dead && t.IsInstanceOfType(c)).Cast<T>().ToArray();
-		public void SendMessage(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => Host.Send(new[] { this }, m, v, o);
-		public void SendMessage(string m, SendMessageOptions o) => SendMessage(m, null, o);
-		public void SendMessageUpwards(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
-		{
-			var l = new List<GameObject>();
-			for (Transform t = _t; t is not null; t = t._parent) l.Add(t._go);
-			Host.Send(l, m, v, o);
-		}
-		public void SendMessageUpwards(string m, SendMessageOptions o) => SendMessageUpwards(m, null, o);
-		public Renderer renderer => GetComponent<Renderer>();
-		public Camera camera => GetComponent<Camera>();
+		public T[] GetComponents<T>() where T : Component => _comps.Where(c => !c._dead).OfType<T>().ToArray();
+		public void SendMessage(string m, SendMessageOptions o) => Host.Send(new[] { this }, m, null, o);
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Animation animation => GetComponent<Animation>();
-		public Collider collider => GetComponent<Collider>();
 	}
 
 	public class Component : Object
@@ -123,21 +98,21 @@ namespace UnityEngine
 		public GameObject gameObject => _go;
 		public Transform transform => _go?.transform;
 		public string tag { get => _go.tag; set => _go.tag = value; }
-		public Renderer renderer => _go.renderer;
-		public Camera camera => _go.camera;
-		public AudioSource audio => _go.audio;
-		public Animation animation => _go.animation;
-		public Collider collider => _go.collider;
-		public Component GetComponent(Type t) => _go.GetComponent(t);
+		public Renderer renderer => GetComponent<Renderer>();
+		public Camera camera => GetComponent<Camera>();
+		public Animation animation => GetComponent<Animation>();
+		public Collider collider => GetComponent<Collider>();
 		public T GetComponent<T>() where T : Component => _go.GetComponent<T>();
-		public Component[] GetComponents(Type t) => _go.GetComponents(t);
 		public T[] GetComponents<T>() where T : Component => _go.GetComponents<T>();
-		public Component GetComponentInChildren(Type t) => _go.GetComponentInChildren(t);
-		public T GetComponentInChildren<T>() where T : Component => _go.GetComponentInChildren<T>();
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => _go.GetComponentsInChildren(t, includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component => _go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => _go.SendMessage(m, v, o);
-		public void SendMessageUpwards(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) => _go.SendMessageUpwards(m, v, o);
+		public T GetComponentInChildren<T>() where T : Component => GetComponentsInChildren<T>().FirstOrDefault();
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component =>
+			_go.Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g._comps).Where(c => !c._dead).OfType<T>().ToArray();
+		public void SendMessageUpwards(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
+		{
+			var l = new List<GameObject>();
+			for (Transform t = transform; t is not null; t = t._parent) l.Add(t._go);
+			Host.Send(l, m, v, o);
+		}
 	}
 
 	public class Behaviour : Component
@@ -162,24 +137,16 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-		public static ScriptableObject CreateInstance(Type t)
-		{
-			var s = (ScriptableObject)Activator.CreateInstance(t, true);
-			Host.Call(s, "Awake");
-			Host.Call(s, "OnEnable");
-			return s;
-		}
+		public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
 	}
 
-	public class YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForFixedUpdate { }
+	public sealed class WaitForSeconds
 	{
 		internal float s;
 		public WaitForSeconds(float seconds) { s = seconds; }
 	}
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal IEnumerator e;
 		internal string n;
@@ -193,15 +160,12 @@ namespace UnityEngine
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public sealed class SerializeField : Attribute { }
-	public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t, Type t2) : this(t) { m_Type1 = t2; }
-		public RequireComponent(Type t, Type t2, Type t3) : this(t, t2) { m_Type2 = t3; }
 	}
 }
