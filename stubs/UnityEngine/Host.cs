@@ -10,44 +10,99 @@ namespace UnityEngine
 {
 	public static class Host
 	{
+		const BindingFlags DECLARED = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static string _root;
-		public static string Root => _root ??= Up(Directory.GetCurrentDirectory()) ?? Up(AppContext.BaseDirectory) ?? Directory.GetCurrentDirectory();
-		static string Up(string d)
-		{
-			for (; d != null; d = Path.GetDirectoryName(d)) if (File.Exists(Path.Combine(d, "Game.sln"))) return d;
-			return null;
-		}
 		public static float FrameStep = 1 / 60f;
 		public static bool QuitRequested;
 		public static Action<string> Log = Console.WriteLine;
 		public static List<Touch> Touches = new List<Touch>();
 		public static Vector3 Acceleration;
-		public static IEnumerable<GameObject> Objects => _objs.Where(g => !g._dead).ToArray();
 
-		internal static List<GameObject> _objs = new List<GameObject>();
+		internal static List<GameObject> _objects = new List<GameObject>();
 		internal static List<Coroutine> _routines = new List<Coroutine>();
-		internal static List<(Object o, double at)> _kill = new List<(Object, double)>();
-		internal static double _time, _real;
-		internal static int _frame, _building;
-		internal static bool _inFrame;
+		/// <summary>Destroyed at the end of the frame.</summary>
+		internal static List<Object> _doomed = new List<Object>();
+		internal static double _time;
+		internal static double _realTime;
+		static int _frame;
 		internal static Touch[] _touches = new Touch[0];
-		internal static HashSet<KeyCode> _down = new HashSet<KeyCode>(), _press = new HashSet<KeyCode>(), _held = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> _down = new HashSet<KeyCode>();
+		static HashSet<KeyCode> _press = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> _held = new HashSet<KeyCode>();
+		static bool _inFrame;
+		static bool _building;
 		static Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
-		static (string name, bool add)? _load;
-		static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
+		/// <summary>A level loaded during a frame loads when the frame ends.</summary>
+		static string _loadName;
+		static bool _loadAdditive;
+		static HashSet<KeyValuePair<Collider, Collider>> _touching = new HashSet<KeyValuePair<Collider, Collider>>();
+		static Dictionary<Type, Dictionary<string, MethodInfo>> _methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
-		public static void RegisterScene(string pName, Action pBuild) => _scenes[pName] = pBuild;
-		public static void LoadScene(string pName) => Load(pName, false);
-		public static void PressKey(KeyCode pKey) => _press.Add(pKey);
-		public static void ApplicationPause(bool pPaused) { foreach (var b in Live<MonoBehaviour>()) Call(b, "OnApplicationPause", pPaused); }
-		public static void Run(float pSeconds) { for (int i = Mathf.RoundToInt(pSeconds / FrameStep); i > 0 && !QuitRequested; i--) Frame(); }
+		/// <summary>The folder with Game.sln, above the current folder or the program's.</summary>
+		public static string Root
+		{
+			get
+			{
+				if (_root == null)
+					_root = Up(Directory.GetCurrentDirectory()) ?? Up(AppContext.BaseDirectory) ?? Directory.GetCurrentDirectory();
+				return _root;
+			}
+		}
 
+		static string Up(string pFolder)
+		{
+			for (string folder = pFolder; folder != null; folder = Path.GetDirectoryName(folder))
+				if (File.Exists(Path.Combine(folder, "Game.sln")))
+					return folder;
+			return null;
+		}
+
+		public static IEnumerable<GameObject> Objects
+		{
+			get
+			{
+				return _objects.Where(g => !g._dead).ToArray();
+			}
+		}
+
+		public static void RegisterScene(string pName, Action pBuild)
+		{
+			_scenes[pName] = pBuild;
+		}
+
+		public static void LoadScene(string pName)
+		{
+			Load(pName, false);
+		}
+
+		public static void PressKey(KeyCode pKey)
+		{
+			_press.Add(pKey);
+		}
+
+		public static void ApplicationPause(bool pPaused)
+		{
+			foreach (MonoBehaviour behaviour in Live<MonoBehaviour>())
+				Call(behaviour, "OnApplicationPause", pPaused);
+		}
+
+		public static void Run(float pSeconds)
+		{
+			for (int i = Mathf.RoundToInt(pSeconds / FrameStep); i > 0 && !QuitRequested; i--)
+				Frame();
+		}
+
+		/// <summary>Sets a field of any access, declared on the target's class or a base.</summary>
 		public static void SetField(object pTarget, string pField, object pValue)
 		{
-			for (Type t = pTarget.GetType(); t != null; t = t.BaseType)
+			for (Type type = pTarget.GetType(); type != null; type = type.BaseType)
 			{
-				FieldInfo f = t.GetField(pField, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null) { f.SetValue(pTarget, pValue); return; }
+				FieldInfo field = type.GetField(pField, DECLARED | BindingFlags.Static);
+				if (field != null)
+				{
+					field.SetValue(pTarget, pValue);
+					return;
+				}
 			}
 			throw new MissingFieldException(pTarget.GetType().Name, pField);
 		}
@@ -58,238 +113,408 @@ namespace UnityEngine
 			_frame++;
 			Time.deltaTime = FrameStep * Time.timeScale;
 			_time += Time.deltaTime;
-			_real += FrameStep;
+			_realTime += FrameStep;
 			_down = new HashSet<KeyCode>(_press);
 			_press.Clear();
 			_touches = Touches.ToArray();
 			Touches.Clear();
-			foreach (var b in Live<MonoBehaviour>())
-				if (!b._started && b._on)
+			foreach (MonoBehaviour behaviour in Live<MonoBehaviour>())
+			{
+				if (!behaviour._started && behaviour._on)
 				{
-					b._started = true;
-					if (Call(b, "Start") is IEnumerator e) StartRoutine(b, e, "Start");
+					behaviour._started = true;
+					IEnumerator routine = Call(behaviour, "Start") as IEnumerator;
+					if (routine != null)
+						StartRoutine(behaviour, routine, "Start");
 				}
-			foreach (var b in Live<MonoBehaviour>()) if (b._started && b._on) Call(b, "Update");
-			foreach (var c in _routines.ToArray())
-			{
-				if (c.done || c.f >= _frame) continue;
-				object w = c.w;
-				if (w is WaitForSeconds ? _time >= c.until - 1e-6 : w is not WWW x || x.isDone) Step(c);
 			}
-			_routines.RemoveAll(c => c.done);
-			foreach (var b in Live<MonoBehaviour>()) if (b._started && b._on) Call(b, "LateUpdate");
-			foreach (var a in Live<Animation>()) a.Advance(Time.deltaTime);
-			Triggers();
-			foreach (var cam in Live<Camera>())
+			Broadcast("Update");
+			foreach (Coroutine coroutine in _routines.ToArray())
 			{
-				Camera.current = cam;
-				foreach (var r in Live<Renderer>())
-					foreach (var b in r._go._comps.OfType<MonoBehaviour>().ToArray()) if (b._on) Call(b, "OnWillRenderObject");
+				if (coroutine._done || coroutine._steppedFrame >= _frame)
+					continue;
+				WWW www = coroutine._waitFor as WWW;
+				if (coroutine._waitFor is WaitForSeconds ? _time >= coroutine._waitUntil - 1e-6 : www == null || www.isDone)
+					Step(coroutine);
+			}
+			_routines.RemoveAll(c => c._done);
+			Broadcast("LateUpdate");
+			foreach (Animation animation in Live<Animation>())
+				animation.Advance(Time.deltaTime);
+			Triggers();
+			foreach (Camera camera in Live<Camera>())
+			{
+				Camera.current = camera;
+				foreach (Renderer renderer in Live<Renderer>())
+					foreach (MonoBehaviour behaviour in renderer._gameObject._components.OfType<MonoBehaviour>().ToArray())
+						if (behaviour._on)
+							Call(behaviour, "OnWillRenderObject");
 			}
 			Camera.current = null;
-			foreach (var d in _kill.ToArray()) { _kill.Remove(d); Kill(d.o); }
+			Object[] doomed = _doomed.ToArray();
+			_doomed.Clear();
+			foreach (Object target in doomed)
+				Kill(target);
 			_down.Clear();
 			_touches = new Touch[0];
 			_inFrame = false;
-			if (_load != null) { var l = _load.Value; _load = null; Load(l.name, l.add); }
-		}
-
-		internal static T[] Live<T>() where T : Component =>
-			_objs.Where(g => !g._dead && g.activeInHierarchy).SelectMany(g => g._comps.OfType<T>()).Where(c => !c._dead &&
-				(c is Behaviour b ? b._on : c is Renderer r ? r.enabled : c is not Collider l || l.enabled)).ToArray();
-
-		internal static void Load(string n, bool add)
-		{
-			if (_inFrame) { _load = (n, add); return; }
-			Action build = _scenes[n];
-			if (!add) foreach (var g in Objects) if (g.transform._parent is null && !g._keep) Kill(g);
-			_building++;
-			try { build(); }
-			finally { _building--; }
-			if (_building == 0) foreach (var g in Objects) Sync(g, false);
-		}
-
-		internal static void Sync(GameObject g, bool deep)
-		{
-			foreach (var o in deep ? g.Tree() : new List<GameObject> { g })
-				foreach (var c in o._comps.ToArray())
-				{
-					if (c._dead) continue;
-					if (c._awake == 0 && _building == 0 && o.activeInHierarchy)
-					{
-						c._awake = 1;
-						Call(c, "Awake");
-						c._awake = 2;
-					}
-					bool act = o.activeInHierarchy;
-					if (c is Behaviour b && b._on != (act && b._enabled && c._awake == 2 && !c._dead))
-					{
-						b._on = !b._on;
-						Call(b, b._on ? "OnEnable" : "OnDisable");
-					}
-					if (!act && c is MonoBehaviour m) m.StopAllCoroutines();
-				}
-		}
-
-		internal static void Kill(Object o)
-		{
-			if (o is null || o._dead) return;
-			if (o is GameObject g)
+			if (_loadName != null)
 			{
-				foreach (var x in g.Tree())
-				{
-					foreach (var c in x._comps.ToArray()) if (c is not Transform) Kill(c);
-					x._dead = x.transform._dead = true;
-					_objs.Remove(x);
-				}
-				g.transform._parent?._kids.Remove(g.transform);
-			}
-			else
-			{
-				var c = (Component)o;
-				if (c is Transform) return;
-				if (c is Behaviour b && b._on) { b._on = false; Call(b, "OnDisable"); }
-				if (c is MonoBehaviour m) m.StopAllCoroutines();
-				if (c._awake == 2) Call(c, "OnDestroy");
-				c._dead = true;
-				c._go._comps.Remove(c);
+				string name = _loadName;
+				_loadName = null;
+				Load(name, _loadAdditive);
 			}
 		}
 
-		internal static Type FindType(string n) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(n))
-			.FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
-
-		static Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
-		internal static MethodInfo Method(Type type, string n)
+		static void Broadcast(string pMethod)
 		{
-			if (_methods.TryGetValue((type, n), out MethodInfo m)) return m;
-			for (Type t = type; m == null && t != null && t.Assembly != typeof(Host).Assembly; t = t.BaseType)
-				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(x => x.Name == n && x.GetParameters().Length <= 1);
-			return _methods[(type, n)] = m;
+			foreach (MonoBehaviour behaviour in Live<MonoBehaviour>())
+				if (behaviour._started && behaviour._on)
+					Call(behaviour, pMethod);
 		}
-		internal static object Call(object o, string n, object v = null)
+
+		/// <summary>The enabled components of type T on active objects.</summary>
+		internal static T[] Live<T>() where T : Component
 		{
-			MethodInfo m = Method(o.GetType(), n);
-			try { return m?.Invoke(o, m.GetParameters().Length == 0 ? null : new[] { v }); }
-			catch (Exception e) { Debug.LogError(e is TargetInvocationException ? e.InnerException : e); }
+			return _objects.Where(g => !g._dead && g.activeInHierarchy).SelectMany(g => g._components.OfType<T>()).Where(c => !c._dead && Enabled(c)).ToArray();
+		}
+
+		static bool Enabled(Component pComponent)
+		{
+			if (pComponent is Behaviour)
+				return ((Behaviour)pComponent)._on;
+			if (pComponent is Renderer)
+				return ((Renderer)pComponent).enabled;
+			return !(pComponent is Collider) || ((Collider)pComponent).enabled;
+		}
+
+		internal static void Load(string pName, bool pAdditive)
+		{
+			if (_inFrame)
+			{
+				_loadName = pName;
+				_loadAdditive = pAdditive;
+				return;
+			}
+			if (!pAdditive)
+				foreach (GameObject gameObject in Objects)
+					if ((object)gameObject.transform._parent == null && !gameObject._keep)
+						Kill(gameObject);
+			_building = true;
+			_scenes[pName]();
+			_building = false;
+			foreach (GameObject gameObject in Objects)
+				Sync(gameObject, false);
+		}
+
+		/// <summary>Calls Awake, OnEnable and OnDisable as the object's state asks.</summary>
+		internal static void Sync(GameObject pObject, bool pDeep)
+		{
+			foreach (GameObject gameObject in pDeep ? pObject.Tree() : new List<GameObject> { pObject })
+			{
+				foreach (Component component in gameObject._components.ToArray())
+				{
+					if (component._dead)
+						continue;
+					if (component._awake == 0 && !_building && gameObject.activeInHierarchy)
+					{
+						component._awake = 1;
+						Call(component, "Awake");
+						component._awake = 2;
+					}
+					bool active = gameObject.activeInHierarchy;
+					if (component is Behaviour)
+					{
+						Behaviour behaviour = (Behaviour)component;
+						if (behaviour._on != (active && behaviour._enabled && component._awake == 2 && !component._dead))
+						{
+							behaviour._on = !behaviour._on;
+							Call(behaviour, behaviour._on ? "OnEnable" : "OnDisable");
+						}
+					}
+					if (!active && component is MonoBehaviour)
+						((MonoBehaviour)component).StopAllCoroutines();
+				}
+			}
+		}
+
+		static void Kill(Object pTarget)
+		{
+			if (pTarget._dead)
+				return;
+			if (pTarget is GameObject)
+			{
+				GameObject target = (GameObject)pTarget;
+				foreach (GameObject gameObject in target.Tree())
+				{
+					foreach (Component component in gameObject._components.ToArray())
+						if (!(component is Transform))
+							Kill(component);
+					gameObject._dead = true;
+					gameObject.transform._dead = true;
+					_objects.Remove(gameObject);
+				}
+				if ((object)target.transform._parent != null)
+					target.transform._parent._kids.Remove(target.transform);
+				return;
+			}
+			Component killed = (Component)pTarget;
+			if (killed is Transform)
+				return;
+			if (killed is Behaviour && ((Behaviour)killed)._on)
+			{
+				((Behaviour)killed)._on = false;
+				Call(killed, "OnDisable");
+			}
+			if (killed is MonoBehaviour)
+				((MonoBehaviour)killed).StopAllCoroutines();
+			if (killed._awake == 2)
+				Call(killed, "OnDestroy");
+			killed._dead = true;
+			killed._gameObject._components.Remove(killed);
+		}
+
+		/// <summary>A component class of the game named so.</summary>
+		internal static Type FindType(string pName)
+		{
+			return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(pName)).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
+		}
+
+		/// <summary>The game's method of that name with at most one parameter, of any access, or null.</summary>
+		static MethodInfo Method(Type pType, string pName)
+		{
+			Dictionary<string, MethodInfo> methods;
+			if (!_methods.TryGetValue(pType, out methods))
+			{
+				methods = new Dictionary<string, MethodInfo>();
+				_methods[pType] = methods;
+			}
+			MethodInfo method;
+			if (methods.TryGetValue(pName, out method))
+				return method;
+			for (Type type = pType; method == null && type != null && type.Assembly != typeof(Host).Assembly; type = type.BaseType)
+				method = type.GetMethods(DECLARED).FirstOrDefault(m => m.Name == pName && m.GetParameters().Length <= 1);
+			methods[pName] = method;
+			return method;
+		}
+
+		internal static object Call(object pTarget, string pMethod, object pValue = null)
+		{
+			MethodInfo method = Method(pTarget.GetType(), pMethod);
+			if (method == null)
+				return null;
+			try
+			{
+				return method.Invoke(pTarget, method.GetParameters().Length == 0 ? null : new[] { pValue });
+			}
+			catch (Exception exception)
+			{
+				Debug.LogError(exception is TargetInvocationException ? exception.InnerException : exception);
+			}
 			return null;
 		}
-		internal static void Send(IEnumerable<GameObject> l, string n, object v, SendMessageOptions opt)
-		{
-			bool got = false;
-			foreach (var g in l.Where(g => g.activeInHierarchy).ToArray())
-				foreach (var c in g._comps.ToArray())
-					if (!c._dead && Method(c.GetType(), n) != null) { got = true; Call(c, n, v); }
-			if (!got && opt == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + n + " has no receiver!");
-		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour o, IEnumerator e, string n)
+		internal static void Send(IEnumerable<GameObject> pObjects, string pMethod, object pValue, SendMessageOptions pOptions)
 		{
-			var c = new Coroutine { e = e, n = n, o = o };
-			if (!o._go.activeInHierarchy)
+			bool received = false;
+			foreach (GameObject gameObject in pObjects.Where(g => g.activeInHierarchy).ToArray())
 			{
-				Debug.LogError("Coroutine couldn't be started because the game object '" + o.name + "' is inactive!");
-				c.done = true;
-				return c;
+				foreach (Component component in gameObject._components.ToArray())
+				{
+					if (!component._dead && Method(component.GetType(), pMethod) != null)
+					{
+						received = true;
+						Call(component, pMethod, pValue);
+					}
+				}
 			}
-			_routines.Add(c);
-			Step(c);
-			return c;
-		}
-		static void Step(Coroutine c)
-		{
-			c.f = _frame;
-			try { c.done = c.done || !c.e.MoveNext(); }
-			catch (Exception x) { c.done = true; Debug.LogError(x); }
-			if (c.done) return;
-			c.w = c.e.Current;
-			if (c.w is WaitForSeconds s) c.until = _time + s.s;
+			if (!received && pOptions == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + pMethod + " has no receiver!");
 		}
 
+		internal static Coroutine StartRoutine(MonoBehaviour pOwner, IEnumerator pRoutine, string pMethod)
+		{
+			Coroutine coroutine = new Coroutine();
+			coroutine._routine = pRoutine;
+			coroutine._method = pMethod;
+			coroutine._owner = pOwner;
+			if (!pOwner._gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + pOwner.name + "' is inactive!");
+				coroutine._done = true;
+				return coroutine;
+			}
+			_routines.Add(coroutine);
+			Step(coroutine);
+			return coroutine;
+		}
+
+		static void Step(Coroutine pCoroutine)
+		{
+			pCoroutine._steppedFrame = _frame;
+			try
+			{
+				pCoroutine._done = !pCoroutine._routine.MoveNext();
+			}
+			catch (Exception exception)
+			{
+				pCoroutine._done = true;
+				Debug.LogError(exception);
+			}
+			if (pCoroutine._done)
+				return;
+			pCoroutine._waitFor = pCoroutine._routine.Current;
+			if (pCoroutine._waitFor is WaitForSeconds)
+				pCoroutine._waitUntil = _time + ((WaitForSeconds)pCoroutine._waitFor)._seconds;
+		}
+
+		/// <summary>OnTriggerEnter on both objects when two boxes start to overlap, one of them a trigger.</summary>
 		static void Triggers()
 		{
-			var cols = Live<Collider>();
-			var now = new HashSet<(Collider, Collider)>();
-			for (int i = 0; i < cols.Length; i++)
-				for (int j = i + 1; j < cols.Length; j++)
+			Collider[] colliders = Live<Collider>();
+			HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+			for (int i = 0; i < colliders.Length; i++)
+			{
+				for (int j = i + 1; j < colliders.Length; j++)
 				{
-					Collider a = cols[i], b = cols[j];
-					if ((!a.isTrigger && !b.isTrigger) || a._go == b._go) continue;
-					a.Box(out Vector3 ca, out Vector3 ha);
-					b.Box(out Vector3 cb, out Vector3 hb);
-					if (Math.Abs(ca.x - cb.x) > ha.x + hb.x || Math.Abs(ca.y - cb.y) > ha.y + hb.y || Math.Abs(ca.z - cb.z) > ha.z + hb.z) continue;
-					now.Add((a, b));
-					if (_touching.Contains((a, b))) continue;
-					foreach (var m in a._go._comps.OfType<MonoBehaviour>().ToArray()) if (!m._dead) Call(m, "OnTriggerEnter", b);
-					foreach (var m in b._go._comps.OfType<MonoBehaviour>().ToArray()) if (!m._dead) Call(m, "OnTriggerEnter", a);
+					Collider first = colliders[i];
+					Collider second = colliders[j];
+					if ((!first.isTrigger && !second.isTrigger) || first._gameObject == second._gameObject)
+						continue;
+					Vector3 firstCenter;
+					Vector3 firstHalf;
+					Vector3 secondCenter;
+					Vector3 secondHalf;
+					first.Box(out firstCenter, out firstHalf);
+					second.Box(out secondCenter, out secondHalf);
+					Vector3 gap = firstCenter - secondCenter;
+					Vector3 reach = firstHalf + secondHalf;
+					if (Math.Abs(gap.x) > reach.x || Math.Abs(gap.y) > reach.y || Math.Abs(gap.z) > reach.z)
+						continue;
+					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(first, second);
+					touching.Add(pair);
+					if (_touching.Contains(pair))
+						continue;
+					Enter(first, second);
+					Enter(second, first);
 				}
-			_touching = now;
+			}
+			_touching = touching;
 		}
 
-		internal static Object Clone(Object o, Vector3 p, Quaternion r)
+		static void Enter(Collider pCollider, Collider pOther)
 		{
-			if (o is not GameObject src)
+			foreach (MonoBehaviour behaviour in pCollider._gameObject._components.OfType<MonoBehaviour>().ToArray())
+				if (!behaviour._dead)
+					Call(behaviour, "OnTriggerEnter", pOther);
+		}
+
+		/// <summary>Instantiate: a copy of the object, with references into it pointing into the copy.</summary>
+		internal static Object Clone(Object pOriginal, Vector3 pPosition, Quaternion pRotation)
+		{
+			if (!(pOriginal is GameObject))
 			{
-				Object n = o.Copy();
-				n._name = o.name + "(Clone)";
-				return n;
+				Object copy = pOriginal.Copy();
+				copy._name = pOriginal.name + "(Clone)";
+				return copy;
 			}
-			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			GameObject root = Copy(src, null, map);
-			foreach (var kv in map.ToArray())
-				if (kv.Key is Component sc && sc is not Transform)
-				{
-					var dc = (Component)kv.Value;
-					for (Type t = sc.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-						foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-							f.SetValue(dc, Remap(f.GetValue(sc), map));
-					if (sc is Behaviour b) ((Behaviour)dc)._enabled = b._enabled;
-				}
-			root._name = src.name + "(Clone)";
-			root.transform.position = p;
-			root.transform.rotation = r;
-			if (_building == 0) Sync(root, true);
+			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			GameObject root = Copy((GameObject)pOriginal, null, map);
+			foreach (KeyValuePair<object, object> pair in map)
+			{
+				Component source = pair.Key as Component;
+				if ((object)source == null || source is Transform)
+					continue;
+				for (Type type = source.GetType(); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+					foreach (FieldInfo field in type.GetFields(DECLARED))
+						field.SetValue(pair.Value, Remap(field.GetValue(source), map));
+				if (source is Behaviour)
+					((Behaviour)pair.Value)._enabled = ((Behaviour)source)._enabled;
+			}
+			root._name = pOriginal.name + "(Clone)";
+			root.transform.position = pPosition;
+			root.transform.rotation = pRotation;
+			if (!_building)
+				Sync(root, true);
 			return root;
 		}
-		static GameObject Copy(GameObject s, Transform parent, Dictionary<object, object> map)
+
+		static GameObject Copy(GameObject pOriginal, Transform pParent, Dictionary<object, object> pMap)
 		{
-			var g = new GameObject(s.name) { tag = s.tag, _self = s._self };
-			Transform t = g.transform, st = s.transform;
-			(t._lp, t._lr, t._ls, t._parent) = (st._lp, st._lr, st._ls, parent);
-			parent?._kids.Add(t);
-			map[s] = g;
-			map[st] = t;
-			foreach (var c in s._comps)
-				if (c is not Transform && !c._dead)
-				{
-					var n = (Component)Activator.CreateInstance(c.GetType(), true);
-					n._go = g;
-					g._comps.Add(n);
-					map[c] = n;
-				}
-			foreach (var k in st._kids) Copy(k._go, t, map);
-			return g;
-		}
-		static object Remap(object v, Dictionary<object, object> map)
-		{
-			if (v is Object u) return map.TryGetValue(u, out object m) ? m : v;
-			if (v is Array a)
+			GameObject copy = new GameObject(pOriginal.name);
+			copy.tag = pOriginal.tag;
+			copy._activeSelf = pOriginal._activeSelf;
+			Transform transform = copy.transform;
+			Transform original = pOriginal.transform;
+			transform._lp = original._lp;
+			transform._lr = original._lr;
+			transform._ls = original._ls;
+			transform._parent = pParent;
+			if ((object)pParent != null)
+				pParent._kids.Add(transform);
+			pMap[pOriginal] = copy;
+			pMap[original] = transform;
+			foreach (Component component in pOriginal._components)
 			{
-				var n = (Array)a.Clone();
-				for (int i = 0; i < a.Length; i++) n.SetValue(Remap(a.GetValue(i), map), i);
-				return n;
+				if (component is Transform || component._dead)
+					continue;
+				Component copied = (Component)Activator.CreateInstance(component.GetType(), true);
+				copied._gameObject = copy;
+				copy._components.Add(copied);
+				pMap[component] = copied;
 			}
-			return v;
+			foreach (Transform child in original._kids)
+				Copy(child._gameObject, transform, pMap);
+			return copy;
+		}
+
+		static object Remap(object pValue, Dictionary<object, object> pMap)
+		{
+			object mapped;
+			if (pValue is Object && pMap.TryGetValue(pValue, out mapped))
+				return mapped;
+			Array array = pValue as Array;
+			if (array == null)
+				return pValue;
+			Array copy = (Array)array.Clone();
+			for (int i = 0; i < array.Length; i++)
+				copy.SetValue(Remap(array.GetValue(i), pMap), i);
+			return copy;
 		}
 	}
 
 	public static class Time
 	{
-		static float _scale = 1;
+		static float _timeScale = 1;
+
 		public static float deltaTime { get; internal set; }
-		public static float time => (float)Host._time;
-		public static float realtimeSinceStartup => (float)Host._real;
-		public static float timeScale { get => _scale; set => _scale = Math.Max(0, value); }
+
+		public static float time
+		{
+			get
+			{
+				return (float)Host._time;
+			}
+		}
+
+		public static float realtimeSinceStartup
+		{
+			get
+			{
+				return (float)Host._realTime;
+			}
+		}
+
+		public static float timeScale
+		{
+			get
+			{
+				return _timeScale;
+			}
+			set
+			{
+				_timeScale = Math.Max(0, value);
+			}
+		}
 	}
 }

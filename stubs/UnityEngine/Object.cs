@@ -10,162 +10,456 @@ namespace UnityEngine
 	{
 		internal bool _dead;
 		internal string _name = "";
+
 		public string name
 		{
-			get => this is Component c && c._go is not null ? c._go._name : _name;
-			set { if (this is Component c && c._go is not null) c._go._name = value; else _name = value ?? ""; }
+			get
+			{
+				Component component = this as Component;
+				if ((object)component != null && (object)component._gameObject != null)
+					return component._gameObject._name;
+				return _name;
+			}
+			set
+			{
+				Component component = this as Component;
+				if ((object)component != null && (object)component._gameObject != null)
+					component._gameObject._name = value;
+				else
+					_name = value ?? "";
+			}
 		}
-		public static bool operator ==(Object a, Object b)
+
+		/// <summary>A destroyed object equals null, as in Unity.</summary>
+		public static bool operator ==(Object pLeft, Object pRight)
 		{
-			bool an = a is null || a._dead, bn = b is null || b._dead;
-			return an || bn ? an && bn : ReferenceEquals(a, b);
+			bool leftNull = (object)pLeft == null || pLeft._dead;
+			bool rightNull = (object)pRight == null || pRight._dead;
+			if (leftNull || rightNull)
+				return leftNull && rightNull;
+			return ReferenceEquals(pLeft, pRight);
 		}
-		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => o is not null && !o._dead;
-		public override bool Equals(object o) => ReferenceEquals(this, o) || o is null && _dead;
-		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public static void Destroy(Object o) { if (o is not null) Host._kill.Add((o, Host._time)); }
-		public static void DontDestroyOnLoad(Object o) { if (o is GameObject g && g) g.transform.root.gameObject._keep = true; }
-		public static Object Instantiate(Object o, Vector3 p, Quaternion r) => Host.Clone(o, p, r);
-		public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).FirstOrDefault();
-		public static Object[] FindObjectsOfType(Type t)
+
+		public static bool operator !=(Object pLeft, Object pRight)
 		{
-			var l = Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g._comps).Where(x => !x._dead && t.IsInstanceOfType(x)).ToArray();
-			Array a = Array.CreateInstance(t, l.Length);
-			l.CopyTo(a, 0);
-			return (Object[])a;
+			return !(pLeft == pRight);
 		}
-		internal virtual Object Copy() => (Object)MemberwiseClone();
+
+		public static implicit operator bool(Object pObject)
+		{
+			return (object)pObject != null && !pObject._dead;
+		}
+
+		public override bool Equals(object pOther)
+		{
+			return ReferenceEquals(this, pOther) || pOther == null && _dead;
+		}
+
+		public override int GetHashCode()
+		{
+			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+		}
+
+		/// <summary>Destroyed at the end of the frame.</summary>
+		public static void Destroy(Object pObject)
+		{
+			if ((object)pObject != null)
+				Host._doomed.Add(pObject);
+		}
+
+		public static void DontDestroyOnLoad(Object pTarget)
+		{
+			GameObject gameObject = pTarget as GameObject;
+			if (gameObject)
+				gameObject.transform.root.gameObject._keep = true;
+		}
+
+		public static Object Instantiate(Object pOriginal, Vector3 pPosition, Quaternion pRotation)
+		{
+			return Host.Clone(pOriginal, pPosition, pRotation);
+		}
+
+		public static Object FindObjectOfType(Type pType)
+		{
+			return FindObjectsOfType(pType).FirstOrDefault();
+		}
+
+		public static Object[] FindObjectsOfType(Type pType)
+		{
+			Component[] found = Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g._components).Where(c => !c._dead && pType.IsInstanceOfType(c)).ToArray();
+			Array typed = Array.CreateInstance(pType, found.Length);
+			found.CopyTo(typed, 0);
+			return (Object[])typed;
+		}
+
+		internal virtual Object Copy()
+		{
+			return (Object)MemberwiseClone();
+		}
 	}
 
 	public sealed class GameObject : Object
 	{
-		internal List<Component> _comps = new List<Component>();
-		internal bool _self = true, _keep;
-		Transform _t;
+		internal List<Component> _components = new List<Component>();
+		internal bool _activeSelf = true;
+		internal bool _keep;
+		Transform _transform;
 		public string tag = "Untagged";
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+
+		public GameObject() : this("New Game Object")
 		{
-			_name = name;
-			_t = new Transform { _go = this };
-			_comps.Add(_t);
-			Host._objs.Add(this);
-			foreach (Type t in components) AddComponent(t);
 		}
-		public Transform transform => _t;
-		public bool active { get => _self; set => SetActive(value); }
-		public bool activeInHierarchy => _self && (_t._parent is null || _t._parent._go.activeInHierarchy);
-		public void SetActive(bool v) { if (_self != v) { _self = v; Host.Sync(this, true); } }
-		public void SetActiveRecursively(bool v) { foreach (GameObject g in Tree()) g._self = v; Host.Sync(this, true); }
-		internal List<GameObject> Tree(List<GameObject> l = null)
+
+		public GameObject(string pName, params Type[] pComponents)
 		{
-			l ??= new List<GameObject>();
-			l.Add(this);
-			foreach (Transform k in _t._kids) k._go.Tree(l);
-			return l;
+			_name = pName;
+			_transform = new Transform();
+			_transform._gameObject = this;
+			_components.Add(_transform);
+			Host._objects.Add(this);
+			foreach (Type type in pComponents)
+				AddComponent(type);
 		}
-		public static GameObject[] FindGameObjectsWithTag(string t) => Host.Objects.Where(g => g.tag == t && g.activeInHierarchy).ToArray();
-		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-		public Component AddComponent(string n)
+
+		public Transform transform
 		{
-			Type t = Host.FindType(n);
-			if (t == null) Debug.LogError("AddComponent: no script named " + n);
-			return t == null ? null : AddComponent(t);
+			get
+			{
+				return _transform;
+			}
 		}
-		public Component AddComponent(Type t)
+
+		public bool active
 		{
-			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
-			var c = (Component)Activator.CreateInstance(t, true);
-			c._go = this;
-			_comps.Add(c);
+			get
+			{
+				return _activeSelf;
+			}
+			set
+			{
+				SetActive(value);
+			}
+		}
+
+		public bool activeInHierarchy
+		{
+			get
+			{
+				return _activeSelf && ((object)_transform._parent == null || _transform._parent._gameObject.activeInHierarchy);
+			}
+		}
+
+		public void SetActive(bool pValue)
+		{
+			if (_activeSelf != pValue)
+			{
+				_activeSelf = pValue;
+				Host.Sync(this, true);
+			}
+		}
+
+		public void SetActiveRecursively(bool pValue)
+		{
+			foreach (GameObject gameObject in Tree())
+				gameObject._activeSelf = pValue;
+			Host.Sync(this, true);
+		}
+
+		/// <summary>This object and everything under it.</summary>
+		internal List<GameObject> Tree(List<GameObject> pTree = null)
+		{
+			if (pTree == null)
+				pTree = new List<GameObject>();
+			pTree.Add(this);
+			foreach (Transform child in _transform._kids)
+				child._gameObject.Tree(pTree);
+			return pTree;
+		}
+
+		public static GameObject[] FindGameObjectsWithTag(string pTag)
+		{
+			return Host.Objects.Where(g => g.tag == pTag && g.activeInHierarchy).ToArray();
+		}
+
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(string pName)
+		{
+			Type type = Host.FindType(pName);
+			if (type == null)
+			{
+				Debug.LogError("AddComponent: no script named " + pName);
+				return null;
+			}
+			return AddComponent(type);
+		}
+
+		public Component AddComponent(Type pType)
+		{
+			foreach (RequireComponent required in pType.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(required.m_Type0) == null)
+					AddComponent(required.m_Type0);
+			Component component = (Component)Activator.CreateInstance(pType, true);
+			component._gameObject = this;
+			_components.Add(component);
 			Host.Sync(this, false);
-			return c;
+			return component;
 		}
-		public Component GetComponent(Type t) => _comps.FirstOrDefault(c => !c._dead && t.IsInstanceOfType(c));
-		public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
-		public T[] GetComponents<T>() where T : Component => _comps.Where(c => !c._dead).OfType<T>().ToArray();
-		public void SendMessage(string m, SendMessageOptions o) => Host.Send(new[] { this }, m, null, o);
-		public AudioSource audio => GetComponent<AudioSource>();
-		public Animation animation => GetComponent<Animation>();
+
+		public Component GetComponent(Type pType)
+		{
+			return _components.FirstOrDefault(c => !c._dead && pType.IsInstanceOfType(c));
+		}
+
+		public T GetComponent<T>() where T : Component
+		{
+			return (T)GetComponent(typeof(T));
+		}
+
+		public T[] GetComponents<T>() where T : Component
+		{
+			return _components.Where(c => !c._dead).OfType<T>().ToArray();
+		}
+
+		public void SendMessage(string pMethod, SendMessageOptions pOptions)
+		{
+			Host.Send(new[] { this }, pMethod, null, pOptions);
+		}
+
+		public AudioSource audio
+		{
+			get
+			{
+				return GetComponent<AudioSource>();
+			}
+		}
+
+		public Animation animation
+		{
+			get
+			{
+				return GetComponent<Animation>();
+			}
+		}
 	}
 
 	public class Component : Object
 	{
-		internal GameObject _go;
+		internal GameObject _gameObject;
+		/// <summary>0 before Awake, 1 during it, 2 after.</summary>
 		internal int _awake;
-		public GameObject gameObject => _go;
-		public Transform transform => _go?.transform;
-		public string tag { get => _go.tag; set => _go.tag = value; }
-		public Renderer renderer => GetComponent<Renderer>();
-		public Camera camera => GetComponent<Camera>();
-		public Animation animation => GetComponent<Animation>();
-		public Collider collider => GetComponent<Collider>();
-		public T GetComponent<T>() where T : Component => _go.GetComponent<T>();
-		public T[] GetComponents<T>() where T : Component => _go.GetComponents<T>();
-		public T GetComponentInChildren<T>() where T : Component => GetComponentsInChildren<T>().FirstOrDefault();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component =>
-			_go.Tree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g._comps).Where(c => !c._dead).OfType<T>().ToArray();
-		public void SendMessageUpwards(string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
+
+		public GameObject gameObject
 		{
-			var l = new List<GameObject>();
-			for (Transform t = transform; t is not null; t = t._parent) l.Add(t._go);
-			Host.Send(l, m, v, o);
+			get
+			{
+				return _gameObject;
+			}
+		}
+
+		public Transform transform
+		{
+			get
+			{
+				return (object)_gameObject == null ? null : _gameObject.transform;
+			}
+		}
+
+		public string tag
+		{
+			get
+			{
+				return _gameObject.tag;
+			}
+			set
+			{
+				_gameObject.tag = value;
+			}
+		}
+
+		public Renderer renderer
+		{
+			get
+			{
+				return GetComponent<Renderer>();
+			}
+		}
+
+		public Camera camera
+		{
+			get
+			{
+				return GetComponent<Camera>();
+			}
+		}
+
+		public Animation animation
+		{
+			get
+			{
+				return GetComponent<Animation>();
+			}
+		}
+
+		public Collider collider
+		{
+			get
+			{
+				return GetComponent<Collider>();
+			}
+		}
+
+		public T GetComponent<T>() where T : Component
+		{
+			return _gameObject.GetComponent<T>();
+		}
+
+		public T[] GetComponents<T>() where T : Component
+		{
+			return _gameObject.GetComponents<T>();
+		}
+
+		public T GetComponentInChildren<T>() where T : Component
+		{
+			return GetComponentsInChildren<T>().FirstOrDefault();
+		}
+
+		public T[] GetComponentsInChildren<T>(bool pIncludeInactive = false) where T : Component
+		{
+			return _gameObject.Tree().Where(g => pIncludeInactive || g.activeInHierarchy).SelectMany(g => g._components).Where(c => !c._dead).OfType<T>().ToArray();
+		}
+
+		/// <summary>Sent to this object and each parent up to the root.</summary>
+		public void SendMessageUpwards(string pMethod, object pValue = null, SendMessageOptions pOptions = SendMessageOptions.RequireReceiver)
+		{
+			List<GameObject> chain = new List<GameObject>();
+			for (Transform step = transform; (object)step != null; step = step._parent)
+				chain.Add(step._gameObject);
+			Host.Send(chain, pMethod, pValue, pOptions);
 		}
 	}
 
 	public class Behaviour : Component
 	{
-		internal bool _enabled = true, _on;
-		public bool enabled { get => _enabled; set { if (_enabled != value) { _enabled = value; if (_go) Host.Sync(_go, false); } } }
+		internal bool _enabled = true;
+		/// <summary>Enabled and active in the hierarchy: gets the messages.</summary>
+		internal bool _on;
+
+		public bool enabled
+		{
+			get
+			{
+				return _enabled;
+			}
+			set
+			{
+				if (_enabled != value)
+				{
+					_enabled = value;
+					if (_gameObject)
+						Host.Sync(_gameObject, false);
+				}
+			}
+		}
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool _started;
-		public Coroutine StartCoroutine(IEnumerator e) => Host.StartRoutine(this, e, null);
-		public Coroutine StartCoroutine(string m, object v = null)
+
+		public Coroutine StartCoroutine(IEnumerator pRoutine)
 		{
-			var e = Host.Call(this, m, v) as IEnumerator;
-			if (e == null) Debug.LogError("Coroutine '" + m + "' couldn't be started!");
-			return e == null ? null : Host.StartRoutine(this, e, m);
+			return Host.StartRoutine(this, pRoutine, null);
 		}
-		public void StopCoroutine(string m) => Host._routines.ForEach(c => { if (c.o == this && c.n == m) c.done = true; });
-		public void StopAllCoroutines() => Host._routines.ForEach(c => { if (c.o == this) c.done = true; });
+
+		public Coroutine StartCoroutine(string pMethod, object pValue = null)
+		{
+			IEnumerator routine = Host.Call(this, pMethod, pValue) as IEnumerator;
+			if (routine == null)
+			{
+				Debug.LogError("Coroutine '" + pMethod + "' couldn't be started!");
+				return null;
+			}
+			return Host.StartRoutine(this, routine, pMethod);
+		}
+
+		public void StopCoroutine(string pMethod)
+		{
+			foreach (Coroutine coroutine in Host._routines)
+				if (coroutine._owner == this && coroutine._method == pMethod)
+					coroutine._done = true;
+		}
+
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine coroutine in Host._routines)
+				if (coroutine._owner == this)
+					coroutine._done = true;
+		}
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			return (T)Activator.CreateInstance(typeof(T), true);
+		}
 	}
 
-	public sealed class WaitForFixedUpdate { }
+	public sealed class WaitForFixedUpdate
+	{
+	}
+
 	public sealed class WaitForSeconds
 	{
-		internal float s;
-		public WaitForSeconds(float seconds) { s = seconds; }
+		internal float _seconds;
+
+		public WaitForSeconds(float pSeconds)
+		{
+			_seconds = pSeconds;
+		}
 	}
+
 	public sealed class Coroutine
 	{
-		internal IEnumerator e;
-		internal string n;
-		internal MonoBehaviour o;
-		internal bool done;
-		internal object w;
-		internal int f;
-		internal double until;
+		internal IEnumerator _routine;
+		internal string _method;
+		internal MonoBehaviour _owner;
+		internal bool _done;
+		internal object _waitFor;
+		internal int _steppedFrame;
+		internal double _waitUntil;
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-	public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+	public sealed class SerializeField : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute
+	{
+	}
+
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string pMenuName)
+		{
+		}
+	}
+
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public RequireComponent(Type t) { m_Type0 = t; }
+
+		public RequireComponent(Type pType)
+		{
+			m_Type0 = pType;
+		}
 	}
 }

@@ -26,7 +26,7 @@ namespace UnityEngine
 				Vector3 s = p is null ? Vector3.one : p.lossyScale;
 				_ls = new Vector3(ws.x / s.x, ws.y / s.y, ws.z / s.z);
 			}
-			Host.Sync(_go, true);
+			Host.Sync(_gameObject, true);
 		}
 		public Vector3 localPosition { get => _lp; set => _lp = value; }
 		public Quaternion localRotation { get => _lr; set => _lr = value; }
