@@ -21,7 +21,7 @@ namespace UnityEngine
 	{
 		public static bool GetKey(KeyCode pKey)
 		{
-			return Host._down.Contains(pKey) || Host._held.Contains(pKey);
+			return Host._down.Contains(pKey);
 		}
 		public static bool GetKeyDown(KeyCode pKey)
 		{

@@ -32,7 +32,7 @@ namespace UnityEngine
 				rotation = worldRotation;
 				Vector3 parentScale = ReferenceEquals(value, null) ? Vector3.one : value.lossyScale;
 				_localScale = new Vector3(worldScale.x / parentScale.x, worldScale.y / parentScale.y, worldScale.z / parentScale.z);
-				Host.Sync(_go, true);
+				Host.Sync(_gameObject, true);
 			}
 		}
 		public Vector3 localPosition
