@@ -60,7 +60,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				return _objects.Where(g => !g._dead).ToArray();
+				return _objects.Where(go => !go._dead).ToArray();
 			}
 		}
 
@@ -136,7 +136,7 @@ namespace UnityEngine
 				if (coroutine._waitFor is WaitForSeconds ? _time >= coroutine._waitUntil - 1e-6 : www == null || www.isDone)
 					Step(coroutine);
 			}
-			_routines.RemoveAll(c => c._done);
+			_routines.RemoveAll(routine => routine._done);
 			Broadcast("LateUpdate");
 			foreach (Animation animation in Live<Animation>())
 				animation.Advance(Time.deltaTime);
@@ -175,7 +175,7 @@ namespace UnityEngine
 		/// <summary>The enabled components of type T on active objects.</summary>
 		internal static T[] Live<T>() where T : Component
 		{
-			return _objects.Where(g => !g._dead && g.activeInHierarchy).SelectMany(g => g._components.OfType<T>()).Where(c => !c._dead && Enabled(c)).ToArray();
+			return _objects.Where(go => !go._dead && go.activeInHierarchy).SelectMany(go => go._components.OfType<T>()).Where(component => !component._dead && Enabled(component)).ToArray();
 		}
 
 		static bool Enabled(Component pComponent)
@@ -276,7 +276,7 @@ namespace UnityEngine
 		/// <summary>A component class of the game named so.</summary>
 		internal static Type FindType(string pName)
 		{
-			return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(pName)).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
+			return AppDomain.CurrentDomain.GetAssemblies().Select(assembly => assembly.GetType(pName)).FirstOrDefault(type => type != null && typeof(Component).IsAssignableFrom(type));
 		}
 
 		/// <summary>The game's method of that name with at most one parameter, of any access, or null.</summary>
@@ -292,7 +292,7 @@ namespace UnityEngine
 			if (methods.TryGetValue(pName, out method))
 				return method;
 			for (Type type = pType; method == null && type != null && type.Assembly != typeof(Host).Assembly; type = type.BaseType)
-				method = type.GetMethods(DECLARED).FirstOrDefault(m => m.Name == pName && m.GetParameters().Length <= 1);
+				method = type.GetMethods(DECLARED).FirstOrDefault(candidate => candidate.Name == pName && candidate.GetParameters().Length <= 1);
 			methods[pName] = method;
 			return method;
 		}
@@ -316,7 +316,7 @@ namespace UnityEngine
 		internal static void Send(IEnumerable<GameObject> pObjects, string pMethod, object pValue, SendMessageOptions pOptions)
 		{
 			bool received = false;
-			foreach (GameObject gameObject in pObjects.Where(g => g.activeInHierarchy).ToArray())
+			foreach (GameObject gameObject in pObjects.Where(go => go.activeInHierarchy).ToArray())
 			{
 				foreach (Component component in gameObject._components.ToArray())
 				{

@@ -86,7 +86,7 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type pType)
 		{
-			Component[] found = Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g._components).Where(c => !c._dead && pType.IsInstanceOfType(c)).ToArray();
+			Component[] found = Host.Objects.Where(go => go.activeInHierarchy).SelectMany(go => go._components).Where(component => !component._dead && pType.IsInstanceOfType(component)).ToArray();
 			Array typed = Array.CreateInstance(pType, found.Length);
 			found.CopyTo(typed, 0);
 			return (Object[])typed;
@@ -178,7 +178,7 @@ namespace UnityEngine
 
 		public static GameObject[] FindGameObjectsWithTag(string pTag)
 		{
-			return Host.Objects.Where(g => g.tag == pTag && g.activeInHierarchy).ToArray();
+			return Host.Objects.Where(go => go.tag == pTag && go.activeInHierarchy).ToArray();
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -211,7 +211,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type pType)
 		{
-			return _components.FirstOrDefault(c => !c._dead && pType.IsInstanceOfType(c));
+			return _components.FirstOrDefault(component => !component._dead && pType.IsInstanceOfType(component));
 		}
 
 		public T GetComponent<T>() where T : Component
@@ -221,7 +221,7 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() where T : Component
 		{
-			return _components.Where(c => !c._dead).OfType<T>().ToArray();
+			return _components.Where(component => !component._dead).OfType<T>().ToArray();
 		}
 
 		public void SendMessage(string pMethod, SendMessageOptions pOptions)
@@ -329,7 +329,7 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>(bool pIncludeInactive = false) where T : Component
 		{
-			return _gameObject.Tree().Where(g => pIncludeInactive || g.activeInHierarchy).SelectMany(g => g._components).Where(c => !c._dead).OfType<T>().ToArray();
+			return _gameObject.Tree().Where(go => pIncludeInactive || go.activeInHierarchy).SelectMany(go => go._components).Where(component => !component._dead).OfType<T>().ToArray();
 		}
 
 		/// <summary>Sent to this object and each parent up to the root.</summary>
