@@ -16,6 +16,7 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
 	}
+
 	public enum KeyCode { Escape = 27, Space = 32, A = 97, D = 100, RightArrow = 275, LeftArrow = 276 }
 	public static class Input
 	{
@@ -23,10 +24,12 @@ namespace UnityEngine
 		{
 			return Host._down.Contains(pKey);
 		}
+
 		public static bool GetKeyDown(KeyCode pKey)
 		{
 			return Host._down.Contains(pKey);
 		}
+
 		public static int touchCount
 		{
 			get
@@ -34,6 +37,7 @@ namespace UnityEngine
 				return Host._touches.Length;
 			}
 		}
+
 		public static Touch[] touches
 		{
 			get
@@ -41,6 +45,7 @@ namespace UnityEngine
 				return (Touch[])Host._touches.Clone();
 			}
 		}
+
 		public static Vector3 acceleration
 		{
 			get
@@ -49,10 +54,12 @@ namespace UnityEngine
 			}
 		}
 	}
+
 	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 	public static class Screen
 	{
 		static ScreenOrientation _orientation = ScreenOrientation.LandscapeLeft;
+
 		public static int width
 		{
 			get
@@ -60,6 +67,7 @@ namespace UnityEngine
 				return 800;
 			}
 		}
+
 		public static int height
 		{
 			get
@@ -67,6 +75,7 @@ namespace UnityEngine
 				return 480;
 			}
 		}
+
 		public static ScreenOrientation orientation
 		{
 			get
@@ -79,6 +88,7 @@ namespace UnityEngine
 			}
 		}
 	}
+
 	public enum RuntimePlatform { Android = 11 }
 	public static class Application
 	{
@@ -89,6 +99,7 @@ namespace UnityEngine
 				return false;
 			}
 		}
+
 		public static RuntimePlatform platform
 		{
 			get
@@ -96,25 +107,30 @@ namespace UnityEngine
 				return RuntimePlatform.Android;
 			}
 		}
+
 		public static void Quit()
 		{
 			Host.QuitRequested = true;
 		}
+
 		public static void LoadLevelAdditive(string pName)
 		{
 			Host.Load(pName, true);
 		}
+
 		public static void OpenURL(string pUrl)
 		{
 			Host.Log("OpenURL: " + pUrl);
 		}
 	}
+
 	public static class Debug
 	{
 		public static void Log(object pMessage)
 		{
 			Host.Log(pMessage == null ? "Null" : pMessage.ToString() ?? "Null");
 		}
+
 		public static void LogError(object pMessage)
 		{
 			Host.Log("ERROR: " + pMessage);
@@ -124,6 +140,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> _values;
+
 		static string FilePath
 		{
 			get
@@ -134,6 +151,7 @@ namespace UnityEngine
 				return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "game", "playerprefs.txt");
 			}
 		}
+
 		static Dictionary<string, object> Values
 		{
 			get
@@ -157,6 +175,7 @@ namespace UnityEngine
 				return _values;
 			}
 		}
+
 		static T Get<T>(string pKey, T pDefault)
 		{
 			object value;
@@ -164,27 +183,33 @@ namespace UnityEngine
 				return (T)value;
 			return pDefault;
 		}
+
 		static void Set(string pKey, object pValue)
 		{
 			Values[pKey] = pValue;
 			Save();
 		}
+
 		public static int GetInt(string pKey, int pDefault = 0)
 		{
 			return Get(pKey, pDefault);
 		}
+
 		public static string GetString(string pKey, string pDefault = "")
 		{
 			return Get(pKey, pDefault);
 		}
+
 		public static void SetInt(string pKey, int pValue)
 		{
 			Set(pKey, pValue);
 		}
+
 		public static void SetString(string pKey, string pValue)
 		{
 			Set(pKey, pValue ?? "");
 		}
+
 		public static void Save()
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
@@ -204,9 +229,11 @@ namespace UnityEngine
 		{
 			_http.Timeout = TimeSpan.FromSeconds(20);
 		}
+
 		public WWW(string pUrl) : this(pUrl, null)
 		{
 		}
+
 		public WWW(string pUrl, byte[] pPostData)
 		{
 			url = pUrl;
@@ -238,6 +265,7 @@ namespace UnityEngine
 				}
 			});
 		}
+
 		public bool isDone
 		{
 			get
@@ -252,6 +280,7 @@ namespace UnityEngine
 				return _task.IsCompleted;
 			}
 		}
+
 		public string error
 		{
 			get
@@ -259,6 +288,7 @@ namespace UnityEngine
 				return isDone ? _error : null;
 			}
 		}
+
 		public byte[] bytes
 		{
 			get
@@ -266,6 +296,7 @@ namespace UnityEngine
 				return isDone ? _bytes : new byte[0];
 			}
 		}
+
 		public string text
 		{
 			get
@@ -273,6 +304,7 @@ namespace UnityEngine
 				return System.Text.Encoding.UTF8.GetString(bytes);
 			}
 		}
+
 		public Texture2D texture
 		{
 			get
@@ -284,6 +316,7 @@ namespace UnityEngine
 				return texture;
 			}
 		}
+
 		public void Dispose()
 		{
 			_cancel.Cancel();

@@ -10,6 +10,7 @@ namespace UnityEngine
 		internal Quaternion _localRotation = Quaternion.identity;
 		internal Transform _parent;
 		internal List<Transform> _kids = new List<Transform>();
+
 		public Transform parent
 		{
 			get
@@ -35,6 +36,7 @@ namespace UnityEngine
 				Host.Sync(_gameObject, true);
 			}
 		}
+
 		public Vector3 localPosition
 		{
 			get
@@ -46,6 +48,7 @@ namespace UnityEngine
 				_localPosition = value;
 			}
 		}
+
 		public Quaternion localRotation
 		{
 			get
@@ -57,6 +60,7 @@ namespace UnityEngine
 				_localRotation = value;
 			}
 		}
+
 		public Vector3 localScale
 		{
 			get
@@ -68,6 +72,7 @@ namespace UnityEngine
 				_localScale = value;
 			}
 		}
+
 		public Matrix4x4 localToWorldMatrix
 		{
 			get
@@ -76,6 +81,7 @@ namespace UnityEngine
 				return ReferenceEquals(_parent, null) ? local : _parent.localToWorldMatrix * local;
 			}
 		}
+
 		public Matrix4x4 worldToLocalMatrix
 		{
 			get
@@ -83,6 +89,7 @@ namespace UnityEngine
 				return localToWorldMatrix.inverse;
 			}
 		}
+
 		public Vector3 position
 		{
 			get
@@ -94,6 +101,7 @@ namespace UnityEngine
 				_localPosition = ReferenceEquals(_parent, null) ? value : _parent.InverseTransformPoint(value);
 			}
 		}
+
 		public Quaternion rotation
 		{
 			get
@@ -105,6 +113,7 @@ namespace UnityEngine
 				_localRotation = ReferenceEquals(_parent, null) ? value : Quaternion.Inverse(_parent.rotation) * value;
 			}
 		}
+
 		public Vector3 eulerAngles
 		{
 			get
@@ -112,6 +121,7 @@ namespace UnityEngine
 				return rotation.eulerAngles;
 			}
 		}
+
 		public Vector3 lossyScale
 		{
 			get
@@ -119,6 +129,7 @@ namespace UnityEngine
 				return ReferenceEquals(_parent, null) ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 			}
 		}
+
 		public Vector3 forward
 		{
 			get
@@ -126,6 +137,7 @@ namespace UnityEngine
 				return rotation * Vector3.forward;
 			}
 		}
+
 		public Vector3 right
 		{
 			get
@@ -133,6 +145,7 @@ namespace UnityEngine
 				return rotation * Vector3.right;
 			}
 		}
+
 		public Transform root
 		{
 			get
@@ -140,6 +153,7 @@ namespace UnityEngine
 				return ReferenceEquals(_parent, null) ? this : _parent.root;
 			}
 		}
+
 		public Transform Find(string pPath)
 		{
 			Transform found = this;
@@ -151,14 +165,17 @@ namespace UnityEngine
 			}
 			return found;
 		}
+
 		public Vector3 TransformPoint(Vector3 pPoint)
 		{
 			return localToWorldMatrix.MultiplyPoint3x4(pPoint);
 		}
+
 		public Vector3 InverseTransformPoint(Vector3 pPoint)
 		{
 			return worldToLocalMatrix.MultiplyPoint3x4(pPoint);
 		}
+
 		public void LookAt(Transform pTarget)
 		{
 			Vector3 target = pTarget.position;
