@@ -340,6 +340,11 @@ namespace UnityEngine
 				chain.Add(step._gameObject);
 			Host.Send(chain, pMethod, pValue, pOptions);
 		}
+
+		public void SendMessageUpwards(string pMethod, SendMessageOptions pOptions)
+		{
+			SendMessageUpwards(pMethod, null, pOptions);
+		}
 	}
 
 	public class Behaviour : Component
