@@ -40,6 +40,12 @@ public class PlayerMovement : MonoBehaviour
 		rotPitch = 0f;
 		rotStart = 0f;
 		TurnInProgress = (JumpInProgress = (TurnFailed = (GameFailed = false)));
+		// A run that ended in the trick window leaves its ready effect showing and its flags set.
+		if (jump2InProgress)
+		{
+			trickReadyEffect.StopEffect();
+		}
+		jump2InProgress = (doingJump2 = false);
 		MagnetTimeout = -10f;
 		transform.position = Vector3.zero;
 		transform.rotation = Quaternion.identity;
@@ -71,6 +77,9 @@ public class PlayerMovement : MonoBehaviour
 		OthersControl.OverrideFollowPower = 0f;
 		OthersControl.OverrideFollowDistance = 0f;
 		PlayerCamera.FollowPowerOverride = 0f;
+		PlayerCamera.FollowHeightOverride = 0f;
+		PlayerCamera.FollowYOffsetOverride = 0f;
+		PlayerCamera.FollowXOffsetOverride = 0f;
 		PlayerCamera.SideOffset = 0f;
 		GameInterface.Instance.others.gameObject.SetActiveRecursively(true);
 		GameInterface.Instance.ScoreMultiplier = (float)LevelSession.Level * scoreLevelMultiplier;

@@ -163,7 +163,8 @@ public class JobTests
 	{
 		using Harness h = new Harness();
 		string o = h.Run(PRACTICE + "wait 4\nsend GUIPause\nshow\ninspect Player\nwait 1\ninspect Player\nsend GUIResumeGame\nshow\ninspect Player\n"
-			+ "key Escape\nshow\nsend GUIResumeGame\npause\nshow\nsend GUIRestartLevel\nshow\ninspect Player\nsend GUIPause\nsend GUIQuit\nshow", null, "--autoturn");
+			+ "key Escape\nshow\nsend GUIResumeGame\npause\nshow\nsend GUIRestartLevel\nshow\ninspect Player\n"
+			+ "wait 9.5\nsend GUIPause\nsend GUIRestartLevel\nwait 1\nswipe right\nwait 1\ninspect SideMove\nsend GUIPause\nsend GUIQuit\nshow", null, "--autoturn");
 		string[] s = After(o, "show"), p = After(o, "inspect Player").Select(b => b.Split('\n')[1]).ToArray();
 		Assert.Contains("panel: PauseScreen", s[0]);
 		Assert.Equal(p[0], p[1]); // time stands still
@@ -173,6 +174,7 @@ public class JobTests
 		Assert.Contains("panel: PauseScreen", s[3]); // the app pausing
 		Assert.Contains("panel: IngameScreen", s[4]);
 		Assert.StartsWith("Player: position (0, 0, ", p[3]); // back at the start
+		Assert.Contains("local (2.75, 0, 0)", After(o, "inspect SideMove")[0]); // a restart in the trick window leaves swipes working
 		Assert.Contains("panel: MainMenuScreen", s[5]);
 	}
 
