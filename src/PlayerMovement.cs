@@ -203,8 +203,8 @@ public class PlayerMovement : MonoBehaviour
 		case -1:
 			StartCoroutine(AnimSequencePaused(leftTrickAnim, trickAnimInBlend, idleClip, trickAnimOutBlend, trickAnimDisplay, delegate
 			{
-				// A trick cuts the slow window short. The slowdown is stopped by name, which only
-				// works because it was started with the string overload.
+				// A trick cuts the slow window short if it is still open. The slowdown is stopped by
+				// name, which only works because it was started with the string overload.
 				StopCoroutine("DoJump2Slowdown");
 				StartCoroutine("DoJump2Speedup");
 				GameObject gameObject2 = UnityEngine.Object.Instantiate(leftTrickEffect, Vector3.zero, Quaternion.identity) as GameObject;
@@ -247,6 +247,11 @@ public class PlayerMovement : MonoBehaviour
 
 	private IEnumerator DoJump2Speedup()
 	{
+		// A trick that lands after the window has ended finds nothing left to speed up.
+		if (!InTrickMode)
+		{
+			yield break;
+		}
 		trickReadyEffect.StopEffect();
 		bool paused2 = false;
 		float timeScaleStore2 = 1f;
