@@ -1195,7 +1195,7 @@ public class PlayerMovement : MonoBehaviour
 
 	public static bool InTrickMode;
 
-	private float speedupPitch;
+	private float speedupPitch = 1f;
 
 	public static bool PowerUp_Magnet;
 
