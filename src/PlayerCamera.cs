@@ -102,9 +102,9 @@ public class PlayerCamera : MonoBehaviour
         while (start + time >= Time.time)
         {
             offset.x = Mathf.Sin(Time.time * damageShakeForce) * damageShakeAmp;
-            // Only the phase term is multiplied by force, so the vertical shake changes much more
-            // slowly than the horizontal one.
-            offset.y = yOffset + Mathf.Cos(Time.time + 0.3f * damageShakeForce) * damageShakeAmp;
+            // The 0.3 time offset and cosine put the vertical shake out of phase with the
+            // horizontal one.
+            offset.y = yOffset + Mathf.Cos((Time.time + 0.3f) * damageShakeForce) * damageShakeAmp;
             shakeTarget.localPosition = offset;
             yield return new WaitForFixedUpdate();
         }
