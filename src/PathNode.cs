@@ -13,8 +13,8 @@ public class PathNode : MonoBehaviour
     [SerializeField] internal bool PlaceChunkNode = false;
 
     /// <summary>
-    /// Hides Component.transform with a cached field, refreshed in Awake, OnEnable and Start so it
-    /// is set before use.
+    /// Hides Component.transform with a cached field, refreshed in Awake, OnEnable, Start and
+    /// OnDrawGizmos so it is set before use.
     /// </summary>
     public Transform transform;
 
@@ -50,6 +50,8 @@ public class PathNode : MonoBehaviour
 
     private void OnDrawGizmos()
     {
+        // Gizmos are drawn in the editor before Awake has run.
+        transform = base.transform;
         Gizmos.DrawIcon(transform.position, "spline.png");
 
         if (isTurn)
