@@ -796,12 +796,10 @@ public class PlayerMovement : MonoBehaviour
 	public void DisplayGameFailed()
 	{
 		// Stops every coroutine on this object, including any slow-motion routine. That routine
-		// restores timeScale only at its own end, so the speedup is started again to end it.
+		// restores timeScale only at its own end, so the speedup is started again to end it; outside
+		// a trick window it does nothing.
 		base.StopAllCoroutines();
-		if (InTrickMode)
-		{
-			StartCoroutine("DoJump2Speedup");
-		}
+		StartCoroutine("DoJump2Speedup");
 		XFade(flyAwayAnim, 0.1f);
 		AudioControl.Instance.Explode.Play();
 		UnityEngine.Object.Instantiate(explodeEffect, sideMoveTransform.position, Quaternion.identity);
