@@ -207,10 +207,10 @@ public class PlayerMovement : MonoBehaviour
 				// name, which only works because it was started with the string overload.
 				StopCoroutine("DoJump2Slowdown");
 				StartCoroutine("DoJump2Speedup");
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(leftTrickEffect, Vector3.zero, Quaternion.identity) as GameObject;
-				gameObject2.transform.parent = trickEffectDisplayTarget;
-				gameObject2.transform.localPosition = Vector3.zero;
-				_lastTrick = gameObject2;
+				GameObject effect = UnityEngine.Object.Instantiate(leftTrickEffect, Vector3.zero, Quaternion.identity) as GameObject;
+				effect.transform.parent = trickEffectDisplayTarget;
+				effect.transform.localPosition = Vector3.zero;
+				_lastTrick = effect;
 				ApplyTrickAbility(leftTrickEffect.name);
 			}));
 			break;
@@ -219,10 +219,10 @@ public class PlayerMovement : MonoBehaviour
 			{
 				StopCoroutine("DoJump2Slowdown");
 				StartCoroutine("DoJump2Speedup");
-				GameObject gameObject = UnityEngine.Object.Instantiate(upTrickEffect, Vector3.zero, Quaternion.identity) as GameObject;
-				gameObject.transform.parent = trickEffectDisplayTarget;
-				gameObject.transform.localPosition = Vector3.zero;
-				_lastTrick = gameObject;
+				GameObject effect = UnityEngine.Object.Instantiate(upTrickEffect, Vector3.zero, Quaternion.identity) as GameObject;
+				effect.transform.parent = trickEffectDisplayTarget;
+				effect.transform.localPosition = Vector3.zero;
+				_lastTrick = effect;
 				ApplyTrickAbility(upTrickEffect.name);
 			}));
 			break;
@@ -231,10 +231,10 @@ public class PlayerMovement : MonoBehaviour
 			{
 				StopCoroutine("DoJump2Slowdown");
 				StartCoroutine("DoJump2Speedup");
-				GameObject gameObject3 = UnityEngine.Object.Instantiate(rightTrickEffect, Vector3.zero, Quaternion.identity) as GameObject;
-				gameObject3.transform.parent = trickEffectDisplayTarget;
-				gameObject3.transform.localPosition = Vector3.zero;
-				_lastTrick = gameObject3;
+				GameObject effect = UnityEngine.Object.Instantiate(rightTrickEffect, Vector3.zero, Quaternion.identity) as GameObject;
+				effect.transform.parent = trickEffectDisplayTarget;
+				effect.transform.localPosition = Vector3.zero;
+				_lastTrick = effect;
 				ApplyTrickAbility(rightTrickEffect.name);
 			}));
 			break;
@@ -253,34 +253,34 @@ public class PlayerMovement : MonoBehaviour
 			yield break;
 		}
 		trickReadyEffect.StopEffect();
-		bool paused2 = false;
-		float timeScaleStore2 = 1f;
+		bool paused = false;
+		float timeScaleStore = 1f;
 		float speedupStart = Time.realtimeSinceStartup;
 		while (speedupStart + trickSpeedupTime > Time.realtimeSinceStartup)
 		{
 			if (GameInterface.Instance.Paused)
 			{
-				if (!paused2)
+				if (!paused)
 				{
-					timeScaleStore2 = Time.timeScale;
+					timeScaleStore = Time.timeScale;
 				}
-				paused2 = true;
+				paused = true;
 				// Unlike the slowdown, the speedup holds timeScale at 0 itself while paused and
 				// puts back the stored value on resume.
 				Time.timeScale = 0f;
 				yield return null;
 				continue;
 			}
-			if (paused2)
+			if (paused)
 			{
-				Time.timeScale = timeScaleStore2;
+				Time.timeScale = timeScaleStore;
 				// After a pause the speedup likewise restarts halfway through, using real time.
 				speedupStart = Time.realtimeSinceStartup - trickSpeedupTime * 0.5f;
-				paused2 = false;
+				paused = false;
 			}
-			float t2 = (Time.realtimeSinceStartup - speedupStart) / trickSpeedupTime;
-			AudioControl.Instance.BikeLoop.pitch = Mathf.Lerp(engineSlowdownPitch, speedupPitch, t2);
-			Time.timeScale = Mathf.Lerp(trickSlowTimeScale, 1f, Mathf.Clamp01(t2));
+			float t = (Time.realtimeSinceStartup - speedupStart) / trickSpeedupTime;
+			AudioControl.Instance.BikeLoop.pitch = Mathf.Lerp(engineSlowdownPitch, speedupPitch, t);
+			Time.timeScale = Mathf.Lerp(trickSlowTimeScale, 1f, Mathf.Clamp01(t));
 			yield return null;
 		}
 		// Timescale and camera are not restored while the game is paused, so a resume cannot jump
@@ -306,33 +306,33 @@ public class PlayerMovement : MonoBehaviour
 		jump2InProgress = true;
 		trickReadyEffect.StartEffect();
 		doingJump2 = true;
-		bool paused2 = false;
+		bool paused = false;
 		PlayerCamera.FollowPowerOverride = trickCameraFollowPowerOverride;
 		PlayerCamera.FollowHeightOverride = trickCameraHeightOverride;
 		PlayerCamera.FollowYOffsetOverride = trickCameraYOffsetOverride;
 		PlayerCamera.FollowXOffsetOverride = trickCameraXOffsetOverride;
-		float timeScaleStore2 = 1f;
+		float timeScaleStore = 1f;
 		float slowdownStart = Time.realtimeSinceStartup;
 		while (slowdownStart + trickSlowdownTime > Time.realtimeSinceStartup)
 		{
 			if (GameInterface.Instance.Paused)
 			{
-				if (!paused2)
+				if (!paused)
 				{
-					timeScaleStore2 = Time.timeScale;
+					timeScaleStore = Time.timeScale;
 				}
-				paused2 = true;
+				paused = true;
 				yield return null;
 				continue;
 			}
-			if (paused2)
+			if (paused)
 			{
-				Time.timeScale = timeScaleStore2;
+				Time.timeScale = timeScaleStore;
 				// After a pause the slowdown restarts from its halfway point instead of where it
 				// stopped. realtimeSinceStartup keeps running while paused, so the elapsed time is
 				// unusable.
 				slowdownStart = Time.realtimeSinceStartup - trickSlowdownTime * 0.5f;
-				paused2 = false;
+				paused = false;
 			}
 			float t = (Time.realtimeSinceStartup - slowdownStart) / trickSlowdownTime;
 			// Time.timeScale is eased with real time, because scaled time itself slows down while
@@ -385,11 +385,11 @@ public class PlayerMovement : MonoBehaviour
 	{
 		// Each lane-switch sequence takes a ticket. If a newer sequence starts during the
 		// blend-in, the older one does not blend back to idle or clear animSequence.
-		int l = ++n;
+		int ticket = ++animSequenceTicket;
 		animSequence = true;
 		XFade(startAnim, startTime);
 		yield return new WaitForSeconds(startTime);
-		if (n == l)
+		if (animSequenceTicket == ticket)
 		{
 			XFade(endAnim, endTime);
 			yield return new WaitForSeconds(endTime);
@@ -590,10 +590,10 @@ public class PlayerMovement : MonoBehaviour
 		// the lane 0.25 s after the swipe.
 		sideMoveTransform.localPosition = Vector3.Lerp(sideMoveTransform.localPosition, sideMoveVector, (Time.time - sideMoveStart) / sideMoveTime);
 		PlayerCamera.SideOffset = sideMoveVector.x;
-		FixedUpdate2();
+		MoveAlongPath();
 	}
 
-	private void FixedUpdate2()
+	private void MoveAlongPath()
 	{
 		if (TurnFailed)
 		{
@@ -875,9 +875,9 @@ public class PlayerMovement : MonoBehaviour
 				Gizmos.DrawLine(linkedListNode.Previous.Value.Position, linkedListNode.Value.Position);
 			}
 		}
-		Vector3 vector = transform.position + Vector3.up;
+		Vector3 origin = transform.position + Vector3.up;
 		Gizmos.color = Color.yellow;
-		Gizmos.DrawLine(vector, vector + nodeVector);
+		Gizmos.DrawLine(origin, origin + nodeVector);
 	}
 
 	public void Chunk_PushChunk(Chunk chunk)
@@ -1199,7 +1199,7 @@ public class PlayerMovement : MonoBehaviour
 
 	public static bool PowerUp_DoubleScore;
 
-	private int n;
+	private int animSequenceTicket;
 
 	private Vector3 _newPos;
 
