@@ -61,7 +61,7 @@ public class PlayerMovement : MonoBehaviour
 		inputAccelerationFactor = 0f;
 		// Speed grows with level but stays within baseSpeed and speedCap; at level 10 this is 20 +
 		// 10 * 0.05 = 20.5.
-		currentSpeed = Mathf.Clamp(baseSpeed + (float)LevelSession.Level * speedLevelMultiplier, baseSpeed, speedCap);
+		currentSpeed = Mathf.Clamp(baseSpeed + LevelSession.Level * speedLevelMultiplier, baseSpeed, speedCap);
 		turnTime = 0f;
 		turnSpeed = 0f;
 		turnStart = default(Vector3);
@@ -82,7 +82,7 @@ public class PlayerMovement : MonoBehaviour
 		PlayerCamera.FollowXOffsetOverride = 0f;
 		PlayerCamera.SideOffset = 0f;
 		GameInterface.Instance.others.gameObject.SetActiveRecursively(true);
-		GameInterface.Instance.ScoreMultiplier = (float)LevelSession.Level * scoreLevelMultiplier;
+		GameInterface.Instance.ScoreMultiplier = LevelSession.Level * scoreLevelMultiplier;
 		inputAccelerationFactor = iPhoneInputAccelerationFactor;
 	}
 
@@ -159,9 +159,9 @@ public class PlayerMovement : MonoBehaviour
 	{
 		// The double score is stacked on the per-level multiplier and put back to that base after
 		// scoreMultiplierTime. Two overlapping grants will end at the first one's timeout.
-		GameInterface.Instance.ScoreMultiplier = (float)LevelSession.Level * scoreLevelMultiplier * scoreMultiplier;
+		GameInterface.Instance.ScoreMultiplier = LevelSession.Level * scoreLevelMultiplier * scoreMultiplier;
 		yield return new WaitForSeconds(scoreMultiplierTime);
-		GameInterface.Instance.ScoreMultiplier = (float)LevelSession.Level * scoreLevelMultiplier;
+		GameInterface.Instance.ScoreMultiplier = LevelSession.Level * scoreLevelMultiplier;
 		PowerUp_DoubleScore = false;
 		powerUpIndicator.HidePowerup();
 	}
@@ -503,13 +503,13 @@ public class PlayerMovement : MonoBehaviour
 				// leaning right reads positive either way. It is clamped to -1 to 1 after scaling.
 				if (Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.Portrait)
 				{
-					acceleration = new Vector3(Mathf.Clamp(0f - Input.acceleration.y * inputAccelerationFactor, -1f, 1f), 0f, 0f);
+					acceleration = new Vector3(Mathf.Clamp(-Input.acceleration.y * inputAccelerationFactor, -1f, 1f), 0f, 0f);
 				}
 				if (Screen.orientation == ScreenOrientation.LandscapeRight || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
 				{
 					acceleration = new Vector3(Mathf.Clamp(Input.acceleration.y * inputAccelerationFactor, -1f, 1f), 0f, 0f);
 				}
-				leanLeft = acceleration.x <= 0f - leanThreshold;
+				leanLeft = acceleration.x <= -leanThreshold;
 				leanRight = acceleration.x >= leanThreshold;
 			}
 			if (Application.isEditor)
@@ -543,7 +543,7 @@ public class PlayerMovement : MonoBehaviour
 				}
 				// Lanes are limited to -sideMoveAmount, 0 and +sideMoveAmount, so extra swipes
 				// toward an edge do nothing.
-				newSideVector.x = Mathf.Clamp(newSideVector.x, 0f - sideMoveAmount, sideMoveAmount);
+				newSideVector.x = Mathf.Clamp(newSideVector.x, -sideMoveAmount, sideMoveAmount);
 				_newPos = newSideVector;
 			}
 			// The check only reacts to lane changes bigger than 1 unit, so it fires only on a real
@@ -724,7 +724,7 @@ public class PlayerMovement : MonoBehaviour
 			GravelOn();
 		}
 		// The jump target never sits below 0.2, including while on the ground.
-		if ((double)jumpTarget.localPosition.y < 0.2)
+		if (jumpTarget.localPosition.y < 0.2f)
 		{
 			jumpTarget.localPosition = new Vector3(jumpTarget.localPosition.x, 0.2f, jumpTarget.localPosition.z);
 		}
