@@ -208,10 +208,8 @@ public abstract class AGameState : MonoBehaviour
     {
         foreach(T found in GetComponentsInChildren<T>(false))
         {
-            Component foundAsComp = found as Component;
-
-            if(foundAsComp.name == pName)
-                return foundAsComp as T;
+            if(found.name == pName)
+                return found;
         }
 
         return null;
