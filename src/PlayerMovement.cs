@@ -51,7 +51,7 @@ public class PlayerMovement : MonoBehaviour
 		transform.rotation = Quaternion.identity;
 		sideMoveTransform.localPosition = Vector3.zero;
 		jumpTarget.localPosition = Vector3.zero;
-		theWoman.localPosition = new Vector3(2.75f, -3.25f, -12f);
+		theWoman.localPosition = new Vector3(theWomanDriveByX, -3.25f, -12f);
 		sideMoveStart = 0f;
 		sideMoveVector = Vector3.zero;
 		nodeActive = null;
@@ -111,11 +111,11 @@ public class PlayerMovement : MonoBehaviour
 		// The drive-by figure appears on the side opposite the rider's chosen lane.
 		if (_newPos.x < 0f)
 		{
-			theWoman.localPosition = new Vector3(2.75f, -3.25f, -12f);
+			theWoman.localPosition = new Vector3(theWomanDriveByX, -3.25f, -12f);
 		}
 		else
 		{
-			theWoman.localPosition = new Vector3(-2.75f, -3.25f, -12f);
+			theWoman.localPosition = new Vector3(-theWomanDriveByX, -3.25f, -12f);
 		}
 		theWoman.animation["DriveBy"].time = 0f;
 		theWoman.animation.Play("DriveBy");
