@@ -138,7 +138,7 @@ public class FacebookLoginManager : MonoBehaviour {
 		{
 			Debug.Log("Saving score OnBackendLogin");
 			// Stored total score for the current mode, sent next to the session values.
-			int distance = PlayerPrefsProxy.GetTotalScore(LevelSession.Mode);
+			int totalScore = PlayerPrefsProxy.GetTotalScore(LevelSession.Mode);
 			Backend.Instance.Request(
 				new BackendHighscoreSave(_user.sessionUID, 
 					Mathf.RoundToInt(LevelSession.Score), 
@@ -148,7 +148,7 @@ public class FacebookLoginManager : MonoBehaviour {
 					Application.platform.ToString(), 
 					Mathf.RoundToInt(LevelSession.Time),
 					Mathf.RoundToInt(LevelSession.Distance), 
-					distance, 
+					totalScore, 
 					LevelSession.Gold, 
 					LevelSession.Multiplier, 
 					LevelSession.Magnet, 
